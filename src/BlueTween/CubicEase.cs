@@ -1,0 +1,13 @@
+namespace BlueTween
+{
+    /// <summary>
+    /// Easing function that accelerates using a cubic equation.
+    /// </summary>
+    public class CubicEase : EasingFunctionBase
+    {
+        protected override float EaseInCore(float normalizedTime)
+        {
+            return normalizedTime * normalizedTime * normalizedTime;
+        }
+    }
+}

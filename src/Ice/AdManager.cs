@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Ice
+{
+    public class AdManager
+    {
+
+        public void Initialize()
+        {
+
+        }
+
+        public void Update(float dt)
+        {
+
+        }
+    }
+}

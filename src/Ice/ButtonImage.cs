@@ -1,0 +1,202 @@
+namespace Ice
+{
+	using UnityEngine;
+	using System;
+	using UnityEngine.UI;
+	
+	public class ButtonImage : ScreenElement
+	{		
+		public Sprite Texture;
+		public float Size;
+		public Vector2 Position;
+		public Color Color;
+		public Color ColorHighlighted;
+		public float Offset;
+		public SizeMeasurment SizeMeasurment;
+		public float BoundingScale = 1;
+		public bool DisableShadow;
+		public bool IgnoreTap;
+		
+		public event Action Clicked;
+		public event Action<int> SideClicked;
+		public event Action Pressed;
+		
+		public ButtonImage()
+		{
+			Offset = 6;
+		}
+		
+		#region ButtonImage "Game"
+		
+		private Sprite texture;
+		
+		private bool highlighted;
+		private float transparency;
+		private float clickFluctuation;
+		
+		private bool ready;
+		
+		public override void Initialize()
+		{
+			this.ColorHighlighted = this.Color;
+			
+			this.InitUnity();
+			
+			base.Initialize();
+		}
+		
+		public override void Start()
+		{
+			this.unityImageItem.gameObject.SetActive(true);
+			if (!this.DisableShadow)
+				this.unityImageItemShadow.gameObject.SetActive(true);
+			
+			this.transparency = 0;
+			this.clickFluctuation = 0;
+			this.highlighted = false;
+			
+			this.ready = false;
+			
+			this.UpdateUnity();
+			
+			BlueTween.Tween tween = IceCore.TweenManager.CreateTween();
+			tween.To(delegate(float value){
+				this.transparency = value;
+			}, 0, 1, TimeSpan.FromSeconds(IceCore.Random.NextFloat(0.2f, 0.4f)), BlueTween.LinearEase.Instance);
+			tween.Call(delegate(){
+				this.ready = true;
+			});
+			tween.Start();
+			
+			base.Start();
+		}
+		
+		public override void Stop()
+		{
+			this.unityImageItem.gameObject.SetActive(false);
+			this.unityImageItemShadow.gameObject.SetActive(false);
+		}
+		
+		public override void LoadContent()
+		{
+			this.unityImageItem.sprite = this.Texture;
+			this.unityImageItemShadow.sprite = this.Texture;
+			
+			this.SetContentSizeFitter(this.unityImageItem);
+			this.SetContentSizeFitter(this.unityImageItemShadow);
+		}
+		
+		private void UpdateUnity()
+		{
+			float scale = Mathf.Lerp(1, 1.3f, this.highlightMarker ? 1 : this.clickFluctuation);
+			this.unityImageItem.rectTransform.localScale = new Vector3(scale, scale, 1);
+			this.unityImageItemShadow.rectTransform.localScale = new Vector3(scale, scale, 1);
+			Color color = Color.Lerp(this.Color, this.ColorHighlighted, this.clickFluctuation);
+			color.a = this.transparency;
+			this.unityImageItem.color = color;
+			
+			color.a *= 0.4f;
+			this.unityImageItemShadow.color = color;
+			
+			this.unityImageItem.rectTransform.position = this.Position;
+			this.unityImageItemShadow.rectTransform.position = this.Position - this.GetShadowOffset();
+		}
+		
+		private Vector2 GetShadowOffset()
+		{
+			float scale = Mathf.Lerp(1, 1.2f, this.clickFluctuation);
+			Vector2 scaledSize = this.unityImageItem.rectTransform.rect.size;
+			float depth = scaledSize.y * (scale) / 100.0f;
+			return new Vector2(0, 6) * IceCore.Resolution.Scale * depth;
+		}
+		
+		private void PlayButtonSound()
+		{
+			if (!IceCore.SaveManager.MuteSound)
+				IceCore.Assets.ButtonSound2.Play();
+		}
+		
+		private float GetScale()
+		{
+			return 1f;
+		}
+		
+		#endregion
+		
+		#region ButtonImage "Draw"
+		
+		public override void Draw()
+		{
+		}
+		
+		#endregion
+		
+		private BoundingBox GetBoundingBox()
+		{
+			float scaleFactor = MyCanvas.instance.unityCanvas.scaleFactor;
+			
+			Vector2 size = this.unityImageItem.rectTransform.rect.size / 2 * scaleFactor;
+			return new BoundingBox(this.Position - size * this.BoundingScale, this.Position + size*this.BoundingScale);
+		}
+		
+		public override void Exit()
+		{
+			UIPrefabProvider.instance.DestroyItem(this.unityImageItem.gameObject);
+			UIPrefabProvider.instance.DestroyItem(this.unityImageItemShadow.gameObject);
+			
+			this.Clicked = null;
+		}
+		
+		public Vector2 GetScaledSize()
+		{
+			if (this.unityImageItem == null || this.unityImageItem.rectTransform == null)
+			   return new Vector2(50, 50);
+			
+			Vector2 size;
+			size = this.unityImageItem.rectTransform.rect.size;
+			
+			return size;
+		}
+		
+		#region ButtonImage "Unity"
+		
+		private Image unityImageItem;
+		private Image unityImageItemShadow;
+		
+		private bool highlightMarker;
+		
+		void InitUnity()
+		{
+			this.Position.y = IceCore.Resolution.Size.y - this.Position.y;
+			
+			this.unityImageItemShadow = UIPrefabProvider.instance.CreateNewImageItem();
+			this.unityImageItem = UIPrefabProvider.instance.CreateNewImageItem();
+			
+			this.unityImageItem.color = this.Color;
+			this.unityImageItem.rectTransform.position = this.Position;
+			this.unityImageItem.rectTransform.sizeDelta = new Vector2(this.Size, this.Size);
+			
+			this.unityImageItemShadow.color = this.Color;
+			this.unityImageItemShadow.rectTransform.position = this.Position;
+			this.unityImageItemShadow.rectTransform.sizeDelta = new Vector2(this.Size, this.Size);
+		}
+		
+		private void SetContentSizeFitter(MonoBehaviour obj)
+		{			
+			AspectRatioFitter aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
+			
+			Sprite image = obj.GetComponent<Image>().sprite;			
+			Vector3 size = image.bounds.size;
+			float ratio = size.x/size.y;
+			
+			aspectRatioFitter.aspectRatio = ratio;
+			
+			if (this.SizeMeasurment == SizeMeasurment.Horizontal)
+				aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.WidthControlsHeight;
+			else
+				aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.HeightControlsWidth;
+		}
+		
+		#endregion
+	}
+}

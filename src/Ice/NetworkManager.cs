@@ -1,0 +1,12 @@
+using Ice;
+using UnityEngine;
+
+namespace Ice
+{
+    public class NetworkManager
+    {
+        public NetworkManager()
+        {
+        }
+    }
+}

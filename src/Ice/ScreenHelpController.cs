@@ -1,0 +1,262 @@
+using UnityEngine;
+
+namespace Ice
+{
+    public class ScreenHelpController : Screen
+    {
+        private Button next;
+        private Button text1;
+        private Button or;
+        private Button text3;
+        private Button text2;
+
+        public ScreenHelpData HelpData { get; set; }
+
+        private void InitializeTiny()
+        {
+            text2 = new Button
+            {
+                Text = "USE",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.15f),
+                Font = "fonts/quadfont",
+                Size = 50,
+                Color = XnaColors.WhiteSmoke,
+            };
+
+            text1 = new Button
+            {
+                Text = "LEFT STICK TO MOVE CAMERA",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.3f),
+                Font = "fonts/quadfont",
+                Size = 70,
+                Color = XnaColors.Orange,
+            };
+
+            or = new Button
+            {
+                Text = "AND",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.45f),
+                Font = "fonts/quadfont",
+                Size = 50,
+                Color = XnaColors.WhiteSmoke,
+            };
+
+            text3 = new Button
+            {
+                Text = "RIGHT STICK TO ZOOM",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.6f),
+                Font = "fonts/quadfont",
+                Size = 70,
+                Color = XnaColors.Orange,
+            };
+
+            next = new Button
+            {
+                Text = "NEXT",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.85f),
+                Font = "fonts/quadfont",
+                Size = 100,
+                Color = XnaColors.YellowGreen,
+            };
+        }
+
+        private void InitializeTablet()
+        {
+            text2 = new Button
+            {
+                Text = "USE",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.15f),
+                Font = "fonts/quadfont",
+                Size = 40,
+                Color = XnaColors.WhiteSmoke,
+            };
+
+            text1 = new Button
+            {
+                Text = "LEFT STICK TO MOVE CAMERA",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.3f),
+                Font = "fonts/quadfont",
+                Size = 60,
+                Color = XnaColors.Orange,
+            };
+
+            or = new Button
+            {
+                Text = "AND",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.45f),
+                Font = "fonts/quadfont",
+                Size = 40,
+                Color = XnaColors.WhiteSmoke,
+            };
+
+            text3 = new Button
+            {
+                Text = "RIGHT STICK TO ZOOM",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.6f),
+                Font = "fonts/quadfont",
+                Size = 60,
+                Color = XnaColors.Orange,
+            };
+
+            next = new Button
+            {
+                Text = "NEXT",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.85f),
+                Font = "fonts/quadfont",
+                Size = 80,
+                Color = XnaColors.YellowGreen,
+            };
+        }
+
+        public override void Initialize()
+        {
+            if (IceCore.Resolution.TinyMode)
+            {
+                InitializeTiny();
+            }
+            else if (IceCore.Resolution.TabletMode)
+            {
+                InitializeTablet();
+            }
+
+            next.Clicked += () =>
+            {
+                var next2 = new ScreenHelpController2();
+                next2.HelpData = HelpData;
+                IceCore.ScreenManager.ChangeScreen(next2);
+            };
+
+            AddElement(text2);
+            AddElement(text1);
+            AddElement(or);
+            AddElement(text3);
+            AddElement(next);
+
+            RegisterButton(next);
+
+            base.Initialize();
+        }
+
+        protected override void OnBackKey()
+        {
+            if (HelpData.Back != null)
+                HelpData.Back();
+
+            base.OnBackKey();
+        }
+
+        public override void Exit()
+        {
+            HelpData = null;
+            base.Exit();
+        }
+    }
+
+    public class ScreenHelpController2 : Screen
+    {
+        private Button next;
+        private ButtonImage text1;
+        private Button text3;
+
+        public ScreenHelpData HelpData { get; set; }
+
+        private void InitializeTiny()
+        {
+            text1 = new ButtonImage
+            {
+                Texture = SpriteImageProvider.instance.HelpShipsSprite,
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.25f),
+                Size = 600f,
+                Color = HelpData.TeamColor
+            };
+
+            text3 = new Button
+            {
+                Text = "PRESS 'A' TO MOVE YOUR UNITS",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.65f),
+                Font = "fonts/quadfont",
+                Size = 70,
+                Color = XnaColors.Orange,
+            };
+
+            next = new Button
+            {
+                Text = "NEXT",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.85f),
+                Font = "fonts/quadfont",
+                Size = 100,
+                Color = XnaColors.YellowGreen,
+            };
+        }
+
+        private void InitializeTablet()
+        {
+            text1 = new ButtonImage
+            {
+                Texture = SpriteImageProvider.instance.HelpShipsSprite,
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.35f),
+                Size = 400f,
+                Color = HelpData.TeamColor
+            };
+
+            text3 = new Button
+            {
+                Text = "PRESS 'A' TO MOVE YOUR UNITS",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.65f),
+                Font = "fonts/quadfont",
+                Size = 60,
+                Color = XnaColors.Orange,
+            };
+
+            next = new Button
+            {
+                Text = "NEXT",
+                Position = IceCore.Resolution.Size.Part(0.5f, 0.85f),
+                Font = "fonts/quadfont",
+                Size = 80,
+                Color = XnaColors.YellowGreen,
+            };
+        }
+
+        public override void Initialize()
+        {
+            if (IceCore.Resolution.TinyMode)
+            {
+                InitializeTiny();
+            }
+            else if (IceCore.Resolution.TabletMode)
+            {
+                InitializeTablet();
+            }
+
+            next.Clicked += () =>
+            {
+                var next2 = new ScreenHelpTouch3();
+                next2.HelpData = HelpData;
+                IceCore.ScreenManager.ChangeScreen(next2);
+            };
+
+            AddElement(text1);
+            AddElement(text3);
+            AddElement(next);
+
+            RegisterButton(next);
+
+            base.Initialize();
+        }
+
+        protected override void OnBackKey()
+        {
+            if (HelpData.Back != null)
+                HelpData.Back();
+
+            base.OnBackKey();
+        }
+
+        public override void Exit()
+        {
+            HelpData = null;
+            base.Exit();
+        }
+    }
+}

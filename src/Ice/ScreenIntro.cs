@@ -1,0 +1,23 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Ice
+{
+	public partial class ScreenIntro : Screen
+	{
+		public ScreenIntro ()
+		{
+		}
+
+		public override void LoadContent ()
+		{
+			base.LoadContent ();
+		}
+
+		public override void Draw ()
+		{
+			base.Draw ();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+public class MouseCamera {
+
+	void Update () {
+	
+	}
+}

@@ -26,6 +26,9 @@ public class GameMasterServer : MonoBehaviour {
 		public int TimeStamp;
 	}
 
+	// Address of the ad-weights XML; a setting, so a build or run can point it elsewhere.
+	public string masterServerUrl = "https://masterserver.example/game-masterserver-android.xml";
+
 	public bool loaded;
 	public bool downloaded;
 	private volatile bool masterServerDeserialized = false;
@@ -94,7 +97,7 @@ public class GameMasterServer : MonoBehaviour {
 
 		// The random query value keeps caches from serving an old copy of the config.
 		int random = UnityEngine.Random.Range(1, 10000000);
-		var downloadString = "https://masterserver.example/game-masterserver-android.xml?nocache=" + random;
+		var downloadString = masterServerUrl + "?nocache=" + random;
 
 		WWW masterserwerWWW = new WWW(downloadString);
 

@@ -96,7 +96,7 @@ public class InterfaceStatsLine : ScreenElement
         ready = false;
         UpdateUnity();
         var tween = IceCore.TweenManager.CreateTween();
-        tween.To<float>((value) => transparency = value, 0, 1, TimeSpan.FromSeconds(IceCore.Random.NextFloat(0.2f, 0.4f)), LinearEase.Instance);
+        tween.To((value) => transparency = value, 0, 1, TimeSpan.FromSeconds(IceCore.Random.NextFloat(0.2f, 0.4f)), LinearEase.Instance);
         tween.Call(() => ready = true);
         tween.Start();
         base.Start();

@@ -1,6 +1,5 @@
 using System;
 using Ice;
-using Ice.GameInterface;
 using UnityEngine;
 using RectTransform = UnityEngine.RectTransform;
 using BlueTween;

@@ -1,3 +1,4 @@
+using Ice;
 using UnityEngine;
 
 public class PrecomputedCurve

@@ -109,6 +109,42 @@ namespace Ice
         {
         }
 
+        public override void Update(float dt)
+        {
+            var previouslyHighlighted = highlighted;
+            highlighted = false;
+            var boundingBox = GetBoundingBox();
+
+            foreach (TouchLocation touchLocation in IceCore.Input.TouchLocations)
+            {
+                var s = new BoundingSphere(touchLocation.Position, 10f * IceCore.Resolution.Scale);
+                if (!boundingBox.Intersects(s))
+                    continue;
+
+                if (IceCore.Game != null)
+                    IceCore.Game.IgnoreTap = 0;
+
+                if (touchLocation.State == TouchLocationState.Pressed || touchLocation.State == TouchLocationState.Moved)
+                    highlighted = true;
+
+                if (touchLocation.State == TouchLocationState.Released && ready && Clicked != null)
+                    Clicked();
+            }
+
+            if (!previouslyHighlighted && highlighted)
+                PlayButtonSound();
+
+            if (highlighted)
+                clickFluctuation = 1;
+            else
+                clickFluctuation -= dt * 5;
+            if (clickFluctuation < 0)
+                clickFluctuation = 0;
+
+            highlightMarker = ParentScreen.SelectedElement == this;
+            UpdateUnity();
+        }
+
         private void UpdateUnity()
         {
             var text = Text;
@@ -176,6 +212,18 @@ namespace Ice
             UIPrefabProvider.instance.DestroyItem(unityTextItem.gameObject);
             UIPrefabProvider.instance.DestroyItem(unityTextItemShadow.gameObject);
             Clicked = null;
+        }
+
+        public void ControllerClick()
+        {
+            if (ready && Clicked != null)
+                Clicked();
+        }
+
+        public void ControllerSideClick(int side)
+        {
+            if (ready && SideClicked != null)
+                SideClicked(side);
         }
     }
 }

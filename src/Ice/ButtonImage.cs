@@ -86,6 +86,49 @@ namespace Ice
 			this.SetContentSizeFitter(this.unityImageItemShadow);
 		}
 		
+		public override void Update(float dt)
+		{
+			bool previouslyHighlighted = this.highlighted;
+			
+			this.highlighted = false;
+			if (!this.IgnoreTap)
+			{
+				BoundingBox boundingBox = this.GetBoundingBox();
+				
+				foreach (TouchLocation touchLocation in IceCore.Input.TouchLocations)
+				{
+					BoundingSphere s = new BoundingSphere(touchLocation.Position, 10f * IceCore.Resolution.Scale);
+					if (!boundingBox.Intersects(s))
+						continue;
+					
+					if (IceCore.Game != null)
+						IceCore.Game.IgnoreTap = 0;
+					
+					if (touchLocation.State == TouchLocationState.Pressed || touchLocation.State == TouchLocationState.Moved)
+						this.highlighted = true;
+					
+					if (touchLocation.State == TouchLocationState.Pressed && this.ready && this.Pressed != null)
+						this.Pressed();
+					
+					if (touchLocation.State == TouchLocationState.Released && this.ready && this.Clicked != null)
+						this.Clicked();
+				}
+			}
+			
+			if (!previouslyHighlighted && this.highlighted)
+				this.PlayButtonSound();
+			
+			if (this.highlighted)
+				this.clickFluctuation = 1;
+			else
+				this.clickFluctuation -= dt * 5;
+			if (this.clickFluctuation < 0)
+				this.clickFluctuation = 0;
+			
+			this.highlightMarker = this.ParentScreen.SelectedElement == this;
+			this.UpdateUnity();
+		}
+		
 		private void UpdateUnity()
 		{
 			float scale = Mathf.Lerp(1, 1.3f, this.highlightMarker ? 1 : this.clickFluctuation);
@@ -198,5 +241,17 @@ namespace Ice
 		}
 		
 		#endregion
+		
+		public void ControllerClick()
+		{
+			if (this.ready && this.Clicked != null)
+				this.Clicked();
+		}
+		
+		public void ControllerSideClick(int side)
+		{
+			if (this.ready && this.SideClicked != null)
+				this.SideClicked(side);
+		}
 	}
 }

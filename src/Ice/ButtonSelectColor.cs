@@ -52,6 +52,12 @@ namespace Ice
 			foreach (ButtonSelectColor color in this.elements)
 				color.LoadContent();
 		}
+		
+		public override void Update(float dt)
+		{
+			foreach (ButtonSelectColor color in this.elements)
+				color.Update(dt);
+		}
 
 		public override void Draw()
 		{

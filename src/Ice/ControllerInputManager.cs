@@ -42,9 +42,9 @@ namespace Ice
         private void UpdateUnity()
         {
 
-            // Any reported joystick name counts as connected; both flags always match here.
-            HasConnectedController = Input.GetJoystickNames().Length > 0;
-            HasConnectedControllerIgnoreSettings = HasConnectedController;
+            // Any reported joystick name counts as connected; the CONTROLLER setting can turn it off.
+            HasConnectedControllerIgnoreSettings = Input.GetJoystickNames().Length > 0;
+            HasConnectedController = HasConnectedControllerIgnoreSettings && !IceCore.SaveManager.DisableController;
 
             // The previous array must be kept before a new one is allocated; slots not written
             // below keep their default value.
@@ -59,7 +59,7 @@ namespace Ice
                 // Starts with no buttons; each held input ORs in one flag.
                 Microsoft.Xna.Framework.Input.Buttons buttons = (Microsoft.Xna.Framework.Input.Buttons)0;
 
-                InputDevice inputDevice = InputManager.ActiveDevice;
+                InputDevice inputDevice = InControl.InputManager.ActiveDevice;
 
                 if (inputDevice.Action1)
                 {

@@ -379,7 +379,7 @@ public class GameGenerator {
 				};
 
 				TeamController controller;
-				if (IceCore.Game.ControlMode == ControlMode.Easy) {
+				if (IceCore.Game.ControlMode == ControlMode.Simple) {
 					controller = new TeamControllerAI();
 				} else {
 					controller = new TeamControllerAIAdvanced();

@@ -633,9 +633,9 @@ namespace Ice
 			Vector2 pos = Vector2.zero;
 
 			if (Input.GetKey (KeyCode.W) || Input.GetKey (KeyCode.UpArrow))
-				pos.y = -speed;
-			if (Input.GetKey (KeyCode.S) || Input.GetKey (KeyCode.DownArrow))
 				pos.y = speed;
+			if (Input.GetKey (KeyCode.S) || Input.GetKey (KeyCode.DownArrow))
+				pos.y = -speed;
 			if (Input.GetKey (KeyCode.A) || Input.GetKey (KeyCode.LeftArrow))
 				pos.x = -speed;
 			if (Input.GetKey (KeyCode.D) || Input.GetKey (KeyCode.RightArrow))
@@ -748,6 +748,69 @@ namespace Ice
 			{
 				public int Start;
 				public int End;
+			}
+		}
+
+		private void UpdateControllerScrolling(float dt)
+		{
+			float speed = 800 * IceCore.Resolution.Scale * dt / MyCamera.Zoom;
+			foreach (var pad in IceCore.ControllerInput.ConnectedControllers) {
+				MyCamera.MoveBy(pad.Current.ThumbSticks.Left * speed);
+			}
+		}
+
+		private void UpdateControllerZooming(float dt)
+		{
+			foreach (var pad in IceCore.ControllerInput.ConnectedControllers) {
+				float stick = pad.Current.ThumbSticks.Right.y;
+				if (Math.Abs(stick) > 0.1f) {
+					MyCamera.ZoomBy(stick * 1.5f * dt * MyCamera.Zoom, IceCore.Resolution.Size / 2);
+				}
+			}
+		}
+
+		private void UpdateControllerInput(float dt)
+		{
+			foreach (var pad in IceCore.ControllerInput.ConnectedControllers) {
+				var current = pad.Current;
+				var last = pad.Last;
+				if (current.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.Y) && last.IsButtonUp(Microsoft.Xna.Framework.Input.Buttons.Y))
+					ToggleGameSpeed();
+
+				// A D-pad press spends an upgrade on the skill whose HUD arrow points that way
+				// (SkillType: 0 up, 1 left, 2 down, 3 right), as a click on its button would.
+				int direction = -1;
+				if (current.DPad.Up && !last.DPad.Up)
+					direction = 0;
+				if (current.DPad.Left && !last.DPad.Left)
+					direction = 1;
+				if (current.DPad.Down && !last.DPad.Down)
+					direction = 2;
+				if (current.DPad.Right && !last.DPad.Right)
+					direction = 3;
+
+				if (PlayerTeam.UpgradesAvailabe <= 0)
+					continue;
+				switch (direction) {
+					case SkillType.Attack:
+						if (PlayerTeam.Attack < 10) {
+							PlayerTeam.Attack++;
+							PlayerTeam.UpgradesAvailabe--;
+						}
+						break;
+					case SkillType.Health:
+						if (PlayerTeam.Health < 10) {
+							PlayerTeam.Health++;
+							PlayerTeam.UpgradesAvailabe--;
+						}
+						break;
+					case SkillType.Speed:
+						if (PlayerTeam.Speed < 10) {
+							PlayerTeam.Speed++;
+							PlayerTeam.UpgradesAvailabe--;
+						}
+						break;
+				}
 			}
 		}
 	}

@@ -72,7 +72,8 @@ namespace Ice
                 Position = Position,
                 Time = Time,
                 TimeToLive = TimeToLive,
-                Alive = Alive
+                Alive = Alive,
+                TargetStationID = TargetStation != null ? TargetStation.ID : 0
             };
             return save;
         }

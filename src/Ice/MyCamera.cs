@@ -1,5 +1,4 @@
 using System;
-using Ice.Utils;
 using UnityEngine;
 
 namespace Ice

@@ -21,16 +21,16 @@ namespace Ice
 
         public void Initialize()
         {
-            Width = Screen.width;
-            Height = Screen.height;
+            Width = UnityEngine.Screen.width;
+            Height = UnityEngine.Screen.height;
 
             Size = new Vector2(Width, Height);
 
             Scale = Mathf.Min(Size.x, Size.y) / 720f;
 
-            int width = Screen.width;
-            int height = Screen.height;
-            float dpi = Screen.dpi;
+            int width = UnityEngine.Screen.width;
+            int height = UnityEngine.Screen.height;
+            float dpi = UnityEngine.Screen.dpi;
 
             float widthInInch = width / dpi;
             float heightInInch = height / dpi;
@@ -47,8 +47,8 @@ namespace Ice
 
         public void Update()
         {
-            Width = Mathf.Max(Screen.width, Screen.height);
-            Height = Mathf.Min(Screen.width, Screen.height);
+            Width = Mathf.Max(UnityEngine.Screen.width, UnityEngine.Screen.height);
+            Height = Mathf.Min(UnityEngine.Screen.width, UnityEngine.Screen.height);
 
             Size = new Vector2(Width, Height);
 

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input.Touch;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace Ice
 {
@@ -102,6 +99,94 @@ namespace Ice
 		public virtual bool HasOpaqueBackground()
 		{
 			return true;
+		}
+
+		private void CheckBackKey()
+		{
+			bool back = UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape);
+			foreach(var pad in IceCore.ControllerInput.ConnectedControllers)
+			{
+				if(IsPressed(pad, Microsoft.Xna.Framework.Input.Buttons.Back) || IsPressed(pad, Microsoft.Xna.Framework.Input.Buttons.B))
+				{
+					back = true;
+				}
+			}
+
+			if(back)
+			{
+				OnBackKey();
+			}
+		}
+
+		/// <summary>
+		/// D-pad or left stick up/down moves SelectedElement over the registered buttons (each
+		/// button shows its marker while it is selected), A clicks it, D-pad left/right side-click it.
+		/// </summary>
+		private void UpdateController()
+		{
+			if(registeredButtons.Count == 0)
+			{
+				SelectedElement = null;
+				return;
+			}
+
+			var pads = IceCore.ControllerInput.ConnectedControllers;
+			foreach(var pad in pads)
+			{
+				if((pad.Current.DPad.Up && !pad.Last.DPad.Up) || (pad.Current.ThumbSticks.Left.y > 0.5f && pad.Last.ThumbSticks.Left.y <= 0.5f))
+				{
+					selectedId--;
+				}
+				if((pad.Current.DPad.Down && !pad.Last.DPad.Down) || (pad.Current.ThumbSticks.Left.y < -0.5f && pad.Last.ThumbSticks.Left.y >= -0.5f))
+				{
+					selectedId++;
+				}
+			}
+			selectedId = MyMathHelper.Mod(selectedId, registeredButtons.Count);
+			SelectedElement = registeredButtons[selectedId];
+
+			var button = SelectedElement as Button;
+			var buttonImage = SelectedElement as ButtonImage;
+			foreach(var pad in pads)
+			{
+				int side = 0;
+				if(pad.Current.DPad.Left && !pad.Last.DPad.Left)
+				{
+					side = -1;
+				}
+				if(pad.Current.DPad.Right && !pad.Last.DPad.Right)
+				{
+					side = 1;
+				}
+
+				if(IsPressed(pad, Microsoft.Xna.Framework.Input.Buttons.A))
+				{
+					if(button != null)
+					{
+						button.ControllerClick();
+					}
+					if(buttonImage != null)
+					{
+						buttonImage.ControllerClick();
+					}
+				}
+				if(side != 0)
+				{
+					if(button != null)
+					{
+						button.ControllerSideClick(side);
+					}
+					if(buttonImage != null)
+					{
+						buttonImage.ControllerSideClick(side);
+					}
+				}
+			}
+		}
+
+		private static bool IsPressed(ControllerInputManager.GamePadStatePair pad, Microsoft.Xna.Framework.Input.Buttons button)
+		{
+			return pad.Current.IsButtonDown(button) && pad.Last.IsButtonUp(button);
 		}
 	}
 }

@@ -3,12 +3,7 @@
 
 using System;
 using BlueTween;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input.Touch;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Graphics;
 using UnityEngine;
-using Gesturizer;
 #pragma warning disable 0168
 #pragma warning disable 0219
 

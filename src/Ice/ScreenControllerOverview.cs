@@ -1,9 +1,5 @@
 using System;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input.Touch;
-using Microsoft.Xna.Framework.Graphics;
 using BlueTween;
-using Gesturizer;
 
 namespace Ice
 {

@@ -1,7 +1,3 @@
-using Ice.Render;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace Ice
 {

@@ -1,6 +1,3 @@
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
 using Trollpants.CloudOnce;
 
 namespace Ice
@@ -253,6 +250,54 @@ namespace Ice
 				Size = 30f, 
 				Color = XnaColors.WhiteSmoke,
 			};
+		}
+
+		public override void Initialize ()
+		{
+			if (IceCore.Resolution.TinyMode) {
+				InitializeTiny ();
+			} else if (IceCore.Resolution.TabletMode) {
+				InitializeTablet ();
+			} else {
+				InitializeNormal ();
+			}
+
+			start.Clicked += Awesome_Button_OnStart;
+			help.Clicked += Awesome_Button_OnHelp;
+			achievements.Clicked += Awesome_Button_OnAchievements;
+			achievementsLabel.Clicked += Awesome_Button_OnAchievementsClick;
+			facebookButton.Clicked += Awesome_Button_OnFacebook;
+			exit.Clicked += Awesome_Button_OnExit;
+			mute.Clicked += Awesome_Button_OnMute;
+
+			AddElement (logo);
+			AddElement (start);
+			AddElement (help);
+			AddElement (achievements);
+			AddElement (achievementsLabel);
+			AddElement (facebookButton);
+			AddElement (exit);
+			AddElement (mute);
+
+			RegisterButton (start);
+			if (settings != null) {
+				settings.Clicked += Awesome_Button_OnSettings;
+				AddElement (settings);
+				RegisterButton (settings);
+			}
+			RegisterButton (exit);
+			RegisterButton (help);
+			RegisterButton (facebookButton);
+			RegisterButton (achievements);
+			RegisterButton (achievementsLabel);
+			RegisterButton (mute);
+
+			if (back != null) {
+				back.Clicked += Awesome_Button_OnBack;
+				AddElement (back);
+			}
+
+			base.Initialize ();
 		}
 
 		protected override void OnBackKey ()

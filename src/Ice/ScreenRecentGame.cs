@@ -85,6 +85,32 @@ namespace Ice
 			};
 		}
 
+		public override void Initialize()
+		{
+			if (IceCore.Resolution.TinyMode)
+			{
+				InitializeTiny();
+			}
+			else
+			{
+				InitializeNormal();
+			}
+
+			load.Clicked += OnLoad;
+			skip.Clicked += OnSkip;
+			back.Clicked += OnBackKey;
+
+			AddElement(text);
+			AddElement(load);
+			AddElement(skip);
+			AddElement(back);
+
+			RegisterButton(load);
+			RegisterButton(skip);
+
+			base.Initialize();
+		}
+
 		protected override void OnBackKey()
 		{
 			IceCore.ScreenManager.ChangeScreen(new ScreenMain());

@@ -120,6 +120,40 @@ namespace Ice
 			};
 		}
 
+		public override void Initialize()
+		{
+			if (IceCore.Resolution.TinyMode)
+			{
+				InitializeTiny();
+			}
+			else
+			{
+				InitializeTablet();
+			}
+
+			sound.Clicked += OnSound;
+			spawnLimiting.Clicked += OnSpawnLimiting;
+			spawnLimitingHelp.Clicked += OnLimitSpawningHelp;
+			gamePace.Clicked += OnGamePace;
+			controller.Clicked += OnController;
+			back.Clicked += OnBackKey;
+
+			AddElement(sound);
+			AddElement(spawnLimiting);
+			AddElement(spawnLimitingHelp);
+			AddElement(gamePace);
+			AddElement(controller);
+			AddElement(back);
+
+			RegisterButton(sound);
+			RegisterButton(spawnLimiting);
+			RegisterButton(spawnLimitingHelp);
+			RegisterButton(gamePace);
+			RegisterButton(controller);
+
+			base.Initialize();
+		}
+
 		protected override void OnBackKey()
 		{
 			IceCore.ScreenManager.PopScreen();

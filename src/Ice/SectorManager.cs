@@ -38,7 +38,8 @@ namespace Ice
                 {
                     Ship ship = IceCore.Game.Ships[i];
                     FastList<Ship> sector = GetSector(ship.Position);
-                    sector.Add(ship);
+                    if (sector != null)
+                        sector.Add(ship);
                 }
             }
             catch (System.Exception ex)

@@ -208,6 +208,7 @@ namespace Ice
             ShipObject.UpdateEntity(dt);
 
             Team.AverageShipPosition += Position;
+            Team.AverageShipPositionCount++;
         }
         public void UpdateThreaded(float dt)
         {
@@ -253,7 +254,7 @@ namespace Ice
                     multiplier = 1.5f;
                 }
 
-                Health -= damage;
+                Health -= damage * multiplier;
 
                 if (Health < 0)
                 {

@@ -167,7 +167,7 @@ namespace Ice
                     IceCore.SaveManager.VictoriesHard++;
                 }
 
-                if (IceCore.Game.WorldSize != WorldSize.Small)
+                if (IceCore.Game.WorldSize != WorldSize.Tiny)
                 {
                     IceCore.SaveManager.VictoriesBig++;
                 }
@@ -199,6 +199,25 @@ namespace Ice
                 eventData.Add("FirstPlay", IceCore.Game.FirstPlay.ToString());
                 eventData.Add("GameTime", IceCore.Game.TotalTime.ToString());
                 Analytics.CustomEvent(customEventName, eventData);
+            }
+        }
+
+        /// <summary>
+        /// A sends the units to the crosshair at the screen centre, as a tap there would.
+        /// </summary>
+        private void UpdateControllerInput(float dt)
+        {
+            foreach (var pad in IceCore.ControllerInput.ConnectedControllers)
+            {
+                if (pad.Current.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.A) && pad.Last.IsButtonUp(Microsoft.Xna.Framework.Input.Buttons.A))
+                {
+                    Vector2 worldPos = IceCore.Game.MyCamera.ScreenToWorldSpace(IceCore.Resolution.Size / 2);
+                    this.MovePlayerUnitsTo(worldPos);
+                    if (!IceCore.SaveManager.MuteSound)
+                    {
+                        IceCore.Assets.ClickSound.Play();
+                    }
+                }
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Ice
 
         public TouchWave()
         {
-            if ((IceCore.Game.ControlMode == ControlMode.OnePointedByTouch) == true)
+            if ((IceCore.Game.ControlMode == ControlMode.Simple) == true)
             {
                 targetLife = 0.8f;
                 // 2400 / 0.8 = 3000 units per second, so the wave reaches 2400 at the end of its

@@ -1,0 +1,139 @@
+// The scene and prefabs a Unity build of the game would hold (JOBS.md §4), built in code.
+// IceGameManager and TouchCamera are left out: ScreenGame already updates the game and MyCamera
+// drives the camera, so either one would run the game twice a frame or fight the camera.
+using System.Collections.Generic;
+using System.Reflection;
+using Ice;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class SceneBuilder
+{
+    // Prefabs live under this inactive object, as prefab assets live outside the scene: they get no
+    // Awake and are not shown, while their clones (made at the root) are active as in Unity.
+    static Transform prefabs;
+
+    public static void Build()
+    {
+        prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -15);
+        camera.AddComponent<Camera>().orthographic = true;
+        camera.AddComponent<AudioSource>();
+        camera.AddComponent<StripesEffect>().material = new Material(new Shader());
+
+        Add<UnityGame>();
+        Add<MainThreadDispatcher>();
+        Add<CleanupRegister>();
+
+        var myCanvas = Add<MyCanvas>();
+        var canvas = new GameObject("Canvas");
+        canvas.AddComponent<RectTransform>().position = Vector3.zero;
+        myCanvas.unityCanvas = canvas.AddComponent<Canvas>();
+        var background = new GameObject("MenuBackground");
+        background.transform.SetParent(canvas.transform, false);
+        myCanvas.menuBackgroundImage = background.AddComponent<Image>();
+        myCanvas.menuBackgroundImage.sprite = new Sprite("MenuBackground", Screen.width, Screen.height);
+        myCanvas.menuBackgroundImage.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
+        myCanvas.menuBackgroundImage.rectTransform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+
+        var ui = Add<UIPrefabProvider>();
+        ui.textItemPrefab = Prefab("TextItem").AddComponent<Text>();
+        ui.textItemPrefab.rectTransform.sizeDelta = Vector2.zero;
+        var image = Prefab("ImageItem");
+        ui.imageItemPrefab = image.AddComponent<Image>();
+        ui.imageItemPrefab.rectTransform.sizeDelta = new Vector2(100, 100);
+        image.AddComponent<AspectRatioFitter>();
+        image.AddComponent<ContentSizeFitter>();
+        ui.progressImagePrefab = Prefab("ProgressImageItem").AddComponent<Image>();
+        ui.progressImagePrefab.rectTransform.sizeDelta = new Vector2(100, 10);
+
+        var sprites = Add<SpriteImageProvider>();
+        foreach (FieldInfo field in typeof(SpriteImageProvider).GetFields())
+            if (field.FieldType == typeof(Sprite))
+                field.SetValue(sprites, new Sprite(field.Name, 128, 128));
+
+        var sounds = Add<SoundAssetsProvider>();
+        foreach (FieldInfo field in typeof(SoundAssetsProvider).GetFields())
+            if (field.FieldType == typeof(AudioClip))
+                field.SetValue(sounds, new AudioClip(field.Name));
+        sounds.DestroySounds = new List<AudioClip> { new AudioClip("Destroy1"), new AudioClip("Destroy2") };
+
+        var station = Prefab("Station").AddComponent<StationObject>();
+        station.Sprite = SpriteChild(station.transform, "Sprite", "Station", 256);
+        station.SpriteShadow = SpriteChild(station.transform, "SpriteShadow", "Station", 256);
+        station.HealthText = Child(station.transform, "HealthText").AddComponent<tk2dTextMesh>();
+        var circle = Child(station.transform, "HealthCircle");
+        station.HealthMeshFilter = circle.AddComponent<MeshFilter>();
+        station.HealthCircleMeshRenderer = circle.AddComponent<MeshRenderer>();
+        station.HealthCircleMeshRenderer.material = new Material(new Shader());
+        Add<GamePrefabProvider>().StationPrefab = station;
+
+        var ship = Prefab("Ship").AddComponent<ShipObject>();
+        ship.Sprite = SpriteChild(ship.transform, "Sprite", "Ship", 32);
+        ship.SpriteShadow = SpriteChild(ship.transform, "SpriteShadow", "Ship", 32);
+        var laser = Child(ship.transform, "Laser");
+        ship.laserMeshFilter = laser.AddComponent<MeshFilter>();
+        ship.laserMeshRenderer = laser.AddComponent<MeshRenderer>();
+        ship.laserMeshRenderer.material = new Material(new Shader());
+        Add<ShipPool>().ShipPrefab = ship;
+
+        var tunnel = Prefab("TunnelLine").AddComponent<TunnelLineObject>();
+        var line = Child(tunnel.transform, "Line");
+        tunnel.TunnelLineMeshFilter = line.AddComponent<MeshFilter>();
+        line.AddComponent<MeshRenderer>().material = new Material(new Shader());
+        var lineShadow = Child(line.transform, "Shadow");
+        tunnel.TunnelLineShadowMeshFilter = lineShadow.AddComponent<MeshFilter>();
+        lineShadow.AddComponent<MeshRenderer>().material = new Material(new Shader());
+        Add<TunnelDotPool>().TunnelLinePrefab = tunnel;
+
+        var wavePool = Add<TouchWavePool>();
+        wavePool.touchWavePrefab = Prefab("TouchWave").AddComponent<SpriteRenderer>();
+        wavePool.touchWavePrefab.sprite = new Sprite("TouchWave", 256, 256);
+        var target = Prefab("MoveTarget");
+        var moveTarget = target.AddComponent<MoveTargetObject>();
+        moveTarget.SpriteRenderer = target.AddComponent<SpriteRenderer>();
+        moveTarget.SpriteRenderer.sprite = new Sprite("MoveTarget", 64, 64);
+        moveTarget.SpriteRendererShadow = SpriteChild(target.transform, "Shadow", "MoveTarget", 64);
+        wavePool.moveTargetPrefab = moveTarget;
+
+        Add<AudioSourcePool>().prefab = Prefab("AudioSource").AddComponent<AudioSource>();
+        var materials = Add<MaterialProvider>();
+        materials.ShipMaterial = new Material(new Shader());
+        materials.ShipShadowMaterial = new Material(new Shader());
+        Add<AdHandler>();
+        Add<GameMasterServer>();
+        Add<StoreLogic>();
+        Add<CloudOnceHandler>();
+        Add<FacebookOpener>();
+        Add<FPSLimiter>();
+        Add<ResolutionDebug>();
+    }
+
+    static T Add<T>() where T : Component
+    {
+        return new GameObject(typeof(T).Name).AddComponent<T>();
+    }
+
+    static GameObject Prefab(string name)
+    {
+        return Child(prefabs, name);
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        var obj = new GameObject(name);
+        obj.transform.SetParent(parent, false);
+        return obj;
+    }
+
+    static SpriteRenderer SpriteChild(Transform parent, string name, string sprite, float size)
+    {
+        var renderer = Child(parent, name).AddComponent<SpriteRenderer>();
+        renderer.sprite = new Sprite(sprite, size, size);
+        return renderer;
+    }
+}

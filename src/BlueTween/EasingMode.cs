@@ -1,0 +1,9 @@
+namespace BlueTween
+{
+    public enum EasingMode
+    {
+        EaseIn,
+        EaseOut,
+        EaseInOut
+    }
+}

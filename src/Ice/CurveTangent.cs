@@ -1,0 +1,7 @@
+namespace Ice
+{
+    public enum CurveTangent
+    {
+        Linear
+    }
+}

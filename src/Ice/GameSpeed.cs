@@ -1,0 +1,8 @@
+namespace Ice
+{
+    public enum GameSpeed
+    {
+        Normal,
+        Fast
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ice
+{
+    public enum TouchLocationState
+    {
+        Invalid,
+        Moved,
+        Pressed,
+        Released
+    }
+}

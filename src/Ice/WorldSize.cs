@@ -1,0 +1,10 @@
+namespace Ice
+{
+    public enum WorldSize
+    {
+        Tiny,
+        Small,
+        Normal,
+        Huge
+    }
+}

@@ -21,9 +21,9 @@ public static class SceneBuilder
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -15);
-        camera.AddComponent<Camera>().orthographic = true;
+        camera.AddComponent<Camera>();
         camera.AddComponent<AudioSource>();
-        camera.AddComponent<StripesEffect>().material = new Material(new Shader());
+        camera.AddComponent<StripesEffect>().material = new Material();
 
         Add<UnityGame>();
         Add<MainThreadDispatcher>();
@@ -36,9 +36,9 @@ public static class SceneBuilder
         var background = new GameObject("MenuBackground");
         background.transform.SetParent(canvas.transform, false);
         myCanvas.menuBackgroundImage = background.AddComponent<Image>();
-        myCanvas.menuBackgroundImage.sprite = new Sprite("MenuBackground", Screen.width, Screen.height);
-        myCanvas.menuBackgroundImage.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
-        myCanvas.menuBackgroundImage.rectTransform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        myCanvas.menuBackgroundImage.sprite = new Sprite("MenuBackground", UnityEngine.Screen.width, UnityEngine.Screen.height);
+        myCanvas.menuBackgroundImage.rectTransform.sizeDelta = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
+        myCanvas.menuBackgroundImage.rectTransform.position = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
 
         var ui = Add<UIPrefabProvider>();
         ui.textItemPrefab = Prefab("TextItem").AddComponent<Text>();
@@ -63,47 +63,43 @@ public static class SceneBuilder
         sounds.DestroySounds = new List<AudioClip> { new AudioClip("Destroy1"), new AudioClip("Destroy2") };
 
         var station = Prefab("Station").AddComponent<StationObject>();
-        station.Sprite = SpriteChild(station.transform, "Sprite", "Station", 256);
-        station.SpriteShadow = SpriteChild(station.transform, "SpriteShadow", "Station", 256);
+        station.Sprite = SpriteChild(station.transform, "Sprite");
+        station.SpriteShadow = SpriteChild(station.transform, "SpriteShadow");
         station.HealthText = Child(station.transform, "HealthText").AddComponent<tk2dTextMesh>();
         var circle = Child(station.transform, "HealthCircle");
         station.HealthMeshFilter = circle.AddComponent<MeshFilter>();
         station.HealthCircleMeshRenderer = circle.AddComponent<MeshRenderer>();
-        station.HealthCircleMeshRenderer.material = new Material(new Shader());
         Add<GamePrefabProvider>().StationPrefab = station;
 
         var ship = Prefab("Ship").AddComponent<ShipObject>();
-        ship.Sprite = SpriteChild(ship.transform, "Sprite", "Ship", 32);
-        ship.SpriteShadow = SpriteChild(ship.transform, "SpriteShadow", "Ship", 32);
+        ship.Sprite = SpriteChild(ship.transform, "Sprite");
+        ship.SpriteShadow = SpriteChild(ship.transform, "SpriteShadow");
         var laser = Child(ship.transform, "Laser");
         ship.laserMeshFilter = laser.AddComponent<MeshFilter>();
         ship.laserMeshRenderer = laser.AddComponent<MeshRenderer>();
-        ship.laserMeshRenderer.material = new Material(new Shader());
         Add<ShipPool>().ShipPrefab = ship;
 
         var tunnel = Prefab("TunnelLine").AddComponent<TunnelLineObject>();
         var line = Child(tunnel.transform, "Line");
         tunnel.TunnelLineMeshFilter = line.AddComponent<MeshFilter>();
-        line.AddComponent<MeshRenderer>().material = new Material(new Shader());
+        line.AddComponent<MeshRenderer>();
         var lineShadow = Child(line.transform, "Shadow");
         tunnel.TunnelLineShadowMeshFilter = lineShadow.AddComponent<MeshFilter>();
-        lineShadow.AddComponent<MeshRenderer>().material = new Material(new Shader());
+        lineShadow.AddComponent<MeshRenderer>();
         Add<TunnelDotPool>().TunnelLinePrefab = tunnel;
 
         var wavePool = Add<TouchWavePool>();
         wavePool.touchWavePrefab = Prefab("TouchWave").AddComponent<SpriteRenderer>();
-        wavePool.touchWavePrefab.sprite = new Sprite("TouchWave", 256, 256);
         var target = Prefab("MoveTarget");
         var moveTarget = target.AddComponent<MoveTargetObject>();
         moveTarget.SpriteRenderer = target.AddComponent<SpriteRenderer>();
-        moveTarget.SpriteRenderer.sprite = new Sprite("MoveTarget", 64, 64);
-        moveTarget.SpriteRendererShadow = SpriteChild(target.transform, "Shadow", "MoveTarget", 64);
+        moveTarget.SpriteRendererShadow = SpriteChild(target.transform, "Shadow");
         wavePool.moveTargetPrefab = moveTarget;
 
         Add<AudioSourcePool>().prefab = Prefab("AudioSource").AddComponent<AudioSource>();
         var materials = Add<MaterialProvider>();
-        materials.ShipMaterial = new Material(new Shader());
-        materials.ShipShadowMaterial = new Material(new Shader());
+        materials.ShipMaterial = new Material();
+        materials.ShipShadowMaterial = new Material();
         Add<AdHandler>();
         Add<GameMasterServer>();
         Add<StoreLogic>();
@@ -130,10 +126,8 @@ public static class SceneBuilder
         return obj;
     }
 
-    static SpriteRenderer SpriteChild(Transform parent, string name, string sprite, float size)
+    static SpriteRenderer SpriteChild(Transform parent, string name)
     {
-        var renderer = Child(parent, name).AddComponent<SpriteRenderer>();
-        renderer.sprite = new Sprite(sprite, size, size);
-        return renderer;
+        return Child(parent, name).AddComponent<SpriteRenderer>();
     }
 }

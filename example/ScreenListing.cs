@@ -1,4 +1,5 @@
-// The `screen` block: what the screen shows, one line per visible thing, top of the screen first.
+// The `screen` block: what the screen shows, one line per visible thing, top of the screen first;
+// world things count only when their position is on the screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +12,7 @@ public static class ScreenListing
     public static void Write(TextWriter output)
     {
         var placed = new List<(Vector2 at, string line)>();
-        var groups = new SortedDictionary<string, int>(StringComparer.Ordinal);
+        var groups = new Dictionary<(string name, string color), int>();
         Camera camera = Camera.main;
 
         foreach (GameObject obj in EngineLoop.Objects.ToList())
@@ -38,18 +39,20 @@ public static class ScreenListing
 
             SpriteRenderer sprite = obj.GetComponent<SpriteRenderer>();
             tk2dTextMesh label = obj.GetComponent<tk2dTextMesh>();
-            if (label != null && camera != null)
+            if (camera == null || (label == null && sprite == null))
+                continue;
+            Vector2 on = camera.WorldToScreenPoint(obj.transform.position);
+            if (on.x < 0 || on.y < 0 || on.x > UnityEngine.Screen.width || on.y > UnityEngine.Screen.height)
+                continue;
+            if (label != null)
             {
                 Color color = sprite != null ? sprite.color : label.color;
                 if (color.a > 0)
-                {
-                    Vector2 at = camera.WorldToScreenPoint(obj.transform.position);
-                    placed.Add((at, string.Format("label \"{0}\" at {1} color {2}", label.text, Xy(at), Hex(color))));
-                }
+                    placed.Add((on, string.Format("label \"{0}\" at {1} color {2}", label.text, Xy(on), Hex(color))));
             }
-            else if (sprite != null && sprite.sprite != null && sprite.color.a > 0)
+            else if (sprite.color.a > 0)
             {
-                string key = Root(obj).name + " color " + Hex(sprite.color);
+                var key = (Root(obj).name, Hex(sprite.color));
                 groups.TryGetValue(key, out int count);
                 groups[key] = count + 1;
             }
@@ -58,11 +61,8 @@ public static class ScreenListing
         output.WriteLine("screen");
         foreach (var item in placed.OrderByDescending(p => Round(p.at.y)).ThenBy(p => Round(p.at.x)))
             output.WriteLine(item.line);
-        foreach (var group in groups)
-        {
-            int split = group.Key.LastIndexOf(" color ", StringComparison.Ordinal);
-            output.WriteLine("sprites {0} x{1}{2}", group.Key.Substring(0, split), group.Value, group.Key.Substring(split));
-        }
+        foreach (var group in groups.OrderBy(g => g.Key.name, StringComparer.Ordinal).ThenBy(g => g.Key.color, StringComparer.Ordinal))
+            output.WriteLine("sprites {0} x{1} color {2}", group.Key.name, group.Value, group.Key.color);
     }
 
     static GameObject Root(GameObject obj)

@@ -55,14 +55,12 @@ public class ScriptRunner
                 break;
             case "rdrag/4":
                 Vector2 from = new Vector2(Num(a[1]), Num(a[2])), to = new Vector2(Num(a[3]), Num(a[4]));
-                Input.SetMousePosition(from);
                 Input.SetMouseButton(1, true);
-                for (int i = 1; i <= 10; i++)
+                for (int i = 0; i < 10; i++)
                 {
+                    Input.SetMousePosition(from + (to - from) * (i / 9f));
                     Frames(1);
-                    Input.SetMousePosition(Vector2.Lerp(from, to, i / 10f));
                 }
-                Frames(1);
                 Input.SetMouseButton(1, false);
                 Frames(1);
                 break;

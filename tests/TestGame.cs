@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A fresh scene from the example's SceneBuilder, with an empty temporary persistentDataPath (or
+/// the one given, for a second start), driven by the example's ScriptRunner. Everything the game
+/// and the stand-in print (Debug, OpenURL, Analytics) is captured.
+/// </summary>
+public sealed class TestGame : IDisposable
+{
+    public readonly string DataPath;
+    public readonly ScriptRunner Runner;
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    public TestGame(string dataPath = null)
+    {
+        DataPath = dataPath ?? Directory.CreateTempSubdirectory("ice-test").FullName;
+        Console.SetOut(TextWriter.Synchronized(output));
+        EngineLoop.Reset();
+        Application.persistentDataPath = DataPath;
+        SceneBuilder.Build();
+        Runner = new ScriptRunner(Console.Out);
+    }
+
+    /// <summary>All output so far.</summary>
+    public string Output => output.ToString();
+
+    /// <summary>Runs script lines and returns what they printed.</summary>
+    public string Run(params string[] lines)
+    {
+        int mark = output.GetStringBuilder().Length;
+        foreach (var line in lines)
+            Runner.Run(line);
+        return output.ToString().Substring(mark);
+    }
+
+    public string Screen() => Run("screen");
+
+    /// <summary>Boots to the main menu.</summary>
+    public TestGame Boot()
+    {
+        Assert.Contains("\"START\"", Run("wait 2", "screen"));
+        return this;
+    }
+
+    /// <summary>Runs half-second waits until the screen shows the text (loading runs on a thread).</summary>
+    public string WaitFor(string text, float maxSeconds = 60)
+    {
+        for (float t = 0; t < maxSeconds; t += 0.5f)
+        {
+            var screen = Run("wait 0.5", "screen");
+            if (screen.Contains(text))
+                return screen;
+        }
+        throw new Xunit.Sdk.XunitException("never shown: " + text + "\n" + Screen());
+    }
+
+    /// <summary>Clicks the centre of the first text line that shows exactly this text.</summary>
+    public string Click(string text)
+    {
+        foreach (var line in Screen().Split('\n'))
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(line, "^(?:text \"" + System.Text.RegularExpressions.Regex.Escape(text) + "\"|image " + System.Text.RegularExpressions.Regex.Escape(text) + ") at (-?\\d+),(-?\\d+)");
+            if (m.Success)
+                return Run("click " + m.Groups[1].Value + " " + m.Groups[2].Value, "wait 0.5");
+        }
+        throw new Xunit.Sdk.XunitException("not on screen: " + text + "\n" + Screen());
+    }
+
+    public void Dispose()
+    {
+        Runner.End();
+        Console.SetOut(console);
+    }
+}

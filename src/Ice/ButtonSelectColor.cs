@@ -28,6 +28,7 @@ namespace Ice
 			this.controllerMarker.Position = new Vector2(IceCore.Resolution.Width * 0.5f, IceCore.Resolution.Height - this.elements[0].Position.y);
 			
 			this.ParentScreen.AddElement(controllerMarker);
+			this.Selected = this.elements[0];
 			
 			foreach (ButtonSelectColor color in this.elements)
 				color.Initialize();
@@ -35,8 +36,6 @@ namespace Ice
 		
 		public override void Start()
 		{
-			this.Selected = this.elements[0];
-			
 			foreach (ButtonSelectColor color in this.elements)
 				color.Start();
 		}

@@ -81,7 +81,7 @@ namespace Ice
 
 			exit = new Button {
 				Text = "EXIT",
-				Position = IceCore.Resolution.Size.Part (0.6f, 0.8f), 
+				Position = IceCore.Resolution.Size.Part (0.16f, 0.85f), 
 				Font = "fonts/quadfont",
 				Size = 50f, 
 				Color = XnaColors.WhiteSmoke,
@@ -298,6 +298,12 @@ namespace Ice
 			}
 
 			base.Initialize ();
+		}
+
+		public override void Start ()
+		{
+			mute.Text = !IceCore.SaveManager.MuteSound ? "MUTE" : "UNMUTE";
+			base.Start ();
 		}
 
 		protected override void OnBackKey ()

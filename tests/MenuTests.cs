@@ -1,0 +1,153 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Ice;
+using Trollpants.CloudOnce;
+using Xunit;
+
+/// <summary>The menu jobs: main menu, play screen, settings, help, achievements, mute, about, exit, back keys.</summary>
+public class MenuTests
+{
+    [Fact]
+    public void PlayStartsTheGameWithTheChosenOptionsAfterHelpAndAd()
+    {
+        using var game = new TestGame();
+        game.Boot().Click("START");
+        ClickImage(game, "StationSquare", "FFA500FF");
+        Assert.Contains("[NOT AVAILABLE]", game.Click("WORLD SIZE: NORMAL") + game.Screen());
+        Assert.Contains("\"WORLD SIZE: NORMAL\"", game.Click("LATER") + game.Screen());
+        game.Click("DIFFICULTY: NORMAL");
+        game.Click("DIFFICULTY: EASY");
+        game.Click("MODE: SIMPLE");
+        var screen = game.Screen();
+        Assert.Contains("\"DIFFICULTY: HARD\"", screen);
+        Assert.Contains("\"MODE: ADVANCED\"", screen);
+
+        game.Click("PLAY!");
+        game.WaitFor("DRAG TO MOVE CAMERA");
+        game.Click("NEXT");
+        Assert.Contains("image HelpShipsSprite at 640,540 size 600,600 color FFA500FF", game.Screen());
+        game.Click("NEXT");
+        game.Click("NEXT");
+        game.Click("GOT IT!");
+        Assert.Contains("LOADING...", game.Screen());
+        Assert.Contains("<color=#ffa500", game.WaitFor("ATTACK:", 120));
+
+        Assert.Contains("ShowDefaultAd()", game.Output);
+        Assert.True(IceCore.Game.FirstPlay);
+        Assert.Equal(XnaColors.Orange, IceCore.Game.PlayerColor);
+        Assert.Equal(DifficultyMode.Hard, IceCore.Game.DifficultyMode);
+        Assert.Equal(ControlMode.Advanced, IceCore.Game.ControlMode);
+        Assert.Equal(WorldSize.Tiny, IceCore.Game.WorldSize);
+    }
+
+    [Fact]
+    public void PlayScreenSideClicksWithTheControllerAndGoesBack()
+    {
+        using var game = new TestGame();
+        game.Boot().Click("START");
+        game.Run("stick L 0 0", "wait 0.2", "pad Down", "pad Left", "pad Down", "pad Right", "wait 0.2");
+        var screen = game.Screen();
+        Assert.Contains("\"DIFFICULTY: HARD\"", screen);
+        Assert.Contains("\"MODE: ADVANCED\"", screen);
+
+        Assert.Contains("[NOT AVAILABLE]", game.Click("WORLD SIZE: NORMAL") + game.Screen());
+        Assert.Contains("\"PLAY!\"", game.Run("key Escape", "wait 1", "screen"));
+        Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+        game.Click("START");
+        Assert.Contains("\"START\"", game.Click("<<") + game.Screen());
+    }
+
+    [Fact]
+    public void SettingsAreKeptAfterARestart()
+    {
+        string data;
+        using (var game = new TestGame())
+        {
+            data = game.DataPath;
+            game.Boot().Click("SETTINGS");
+            Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+            game.Click("SETTINGS");
+            Assert.Contains("INCREASES PERFORMANCE", game.Click("[?]") + game.Screen());
+            Assert.Contains("\"SOUND: ON\"", game.Click("OK") + game.Screen());
+            game.Click("[?]");
+            Assert.Contains("\"SOUND: ON\"", game.Run("key Escape", "wait 1", "screen"));
+            foreach (var label in new[] { "SOUND: ON", "LIMIT SHIP SPAWNING: ON", "GAME PACE: FAST", "CONTROLLER: ON" })
+                game.Click(label);
+            Assert.Contains("\"UNMUTE\"", game.Click("<<") + game.Screen());
+            game.Run("key Escape");
+            Assert.True(game.Runner.Ended);
+        }
+
+        using var again = new TestGame(data);
+        again.Boot().Click("SETTINGS");
+        var screen = again.Screen();
+        foreach (var label in new[] { "SOUND: OFF", "LIMIT SHIP SPAWNING: OFF", "GAME PACE: SLOW", "CONTROLLER: OFF" })
+            Assert.Contains("\"" + label + "\"", screen);
+    }
+
+    [Fact]
+    public void HelpRunsThroughEveryPageBackToTheMenu()
+    {
+        using var game = new TestGame();
+        game.Boot().Click("HELP");
+        Assert.Contains("DRAG TO MOVE CAMERA", game.Screen());
+        Assert.Contains("TAP TO MOVE YOUR UNITS", game.Click("NEXT") + game.Screen());
+        Assert.Contains("YOU CAN ONLY CAPTURE", game.Click("NEXT") + game.Screen());
+        Assert.Contains("YOU WIN", game.Click("NEXT") + game.Screen());
+        Assert.Contains("\"START\"", game.Click("GOT IT!") + game.Screen());
+
+        game.Click("HELP");
+        game.Click("NEXT");
+        Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+    }
+
+    [Fact]
+    public void AchievementsSignInThenShowTheOverlayAndMuteToggles()
+    {
+        using var game = new TestGame();
+        game.Boot();
+        typeof(Cloud).GetProperty("IsSignedIn").SetValue(null, false);
+        Assert.DoesNotContain("Achievement FirstVictory", game.Click("AchievementsSprite"));
+        Assert.True(Cloud.IsSignedIn);
+        Assert.Contains("Achievement FirstVictory 0% locked", game.Click("AchievementsSprite"));
+        Assert.Contains("Achievement FirstVictory 0% locked", game.Click("ACHIEVEMENTS"));
+
+        Assert.Contains("\"UNMUTE\"", game.Click("MUTE") + game.Screen());
+        Assert.True(IceCore.SaveManager.MuteSound);
+        Assert.Contains("\"MUTE\"", game.Click("UNMUTE") + game.Screen());
+        Assert.False(IceCore.SaveManager.MuteSound);
+
+        game.Click("<<");
+        Assert.True(game.Runner.Ended);
+    }
+
+    [Fact]
+    public void FacebookOpensAboutWhoseLinksOpenAndExitOpensTheFacebookPage()
+    {
+        using var game = new TestGame();
+        game.Boot();
+        var exit = game.Click("EXIT") + game.Run("wait 1.5", "screen");
+        Assert.Contains("OpenURL fb://page/", exit);
+        Assert.Contains("OpenURL https://www.facebook.com/", exit);
+        Assert.Contains("\"START\"", exit);
+        Assert.DoesNotContain("SOUND:", exit);
+
+        game.Click("Facebook");
+        var links = game.Click("CREATED BY JOHN DOE") + game.Click("[ HE IS AWESOME, YOU SHOULD FOLLOW HIM! ]")
+            + game.Click("@EXAMPLEDEV") + game.Click("CONTACT SUPPORT");
+        Assert.Equal(new[] { "OpenURL http://studio.example/", "OpenURL https://twitter.com/exampledev",
+            "OpenURL https://twitter.com/exampledev", "OpenURL http://studio.example/ice/support.html" },
+            links.Split('\n').Where(l => l.StartsWith("OpenURL")).Select(l => l.TrimEnd('\r')));
+        Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+        game.Click("Facebook");
+        Assert.Contains("\"START\"", game.Click("<<") + game.Screen());
+    }
+
+    /// <summary>Clicks the centre of the image of this sprite shown in this colour.</summary>
+    static void ClickImage(TestGame game, string sprite, string color)
+    {
+        var m = Regex.Match(game.Screen(), "^image " + sprite + " at (\\d+),(\\d+) size \\S+ color " + color + "$", RegexOptions.Multiline);
+        Assert.True(m.Success, sprite + " " + color + " not on screen");
+        game.Run("click " + m.Groups[1].Value + " " + m.Groups[2].Value, "wait 0.5");
+    }
+}

@@ -126,7 +126,8 @@ public class MenuTests
     {
         using var game = new TestGame();
         game.Boot();
-        var exit = game.Click("EXIT") + game.Run("wait 1.5", "screen");
+        // EXIT overlaps SETTINGS in this layout: click its right end.
+        var exit = game.Run("click 815 132", "wait 2", "screen");
         Assert.Contains("OpenURL fb://page/", exit);
         Assert.Contains("OpenURL https://www.facebook.com/", exit);
         Assert.Contains("\"START\"", exit);

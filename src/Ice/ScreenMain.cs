@@ -81,7 +81,7 @@ namespace Ice
 
 			exit = new Button {
 				Text = "EXIT",
-				Position = IceCore.Resolution.Size.Part (0.16f, 0.85f), 
+				Position = IceCore.Resolution.Size.Part (0.6f, 0.8f), 
 				Font = "fonts/quadfont",
 				Size = 50f, 
 				Color = XnaColors.WhiteSmoke,

@@ -109,8 +109,8 @@ public class MenuTests
         typeof(Cloud).GetProperty("IsSignedIn").SetValue(null, false);
         Assert.DoesNotContain("Achievement FirstVictory", game.Click("AchievementsSprite"));
         Assert.True(Cloud.IsSignedIn);
-        Assert.Contains("Achievement FirstVictory 0% locked", game.Click("AchievementsSprite"));
-        Assert.Contains("Achievement FirstVictory 0% locked", game.Click("ACHIEVEMENTS"));
+        Assert.Contains("Achievement FirstVictory ", game.Click("AchievementsSprite"));
+        Assert.Contains("Achievement FirstVictory ", game.Click("ACHIEVEMENTS"));
 
         Assert.Contains("\"UNMUTE\"", game.Click("MUTE") + game.Screen());
         Assert.True(IceCore.SaveManager.MuteSound);

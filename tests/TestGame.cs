@@ -13,28 +13,32 @@ public sealed class TestGame : IDisposable
     public readonly string DataPath;
     public readonly ScriptRunner Runner;
     readonly StringWriter output = new StringWriter();
+    readonly TextWriter sync;
     readonly TextWriter console = Console.Out;
 
     public TestGame(string dataPath = null)
     {
         DataPath = dataPath ?? Directory.CreateTempSubdirectory("ice-test").FullName;
-        Console.SetOut(TextWriter.Synchronized(output));
+        sync = TextWriter.Synchronized(output);
+        Console.SetOut(sync);
         EngineLoop.Reset();
         Application.persistentDataPath = DataPath;
         SceneBuilder.Build();
+        // No ad-weights server in tests unless one asks for it: a local port nobody listens on.
+        GameMasterServer.instance.masterServerUrl = "http://127.0.0.1:9/game-masterserver-android.xml";
         Runner = new ScriptRunner(Console.Out);
     }
 
     /// <summary>All output so far.</summary>
-    public string Output => output.ToString();
+    public string Output { get { lock (sync) return output.ToString(); } }
 
     /// <summary>Runs script lines and returns what they printed.</summary>
     public string Run(params string[] lines)
     {
-        int mark = output.GetStringBuilder().Length;
+        int mark = Output.Length;
         foreach (var line in lines)
             Runner.Run(line);
-        return output.ToString().Substring(mark);
+        return Output.Substring(mark);
     }
 
     public string Screen() => Run("screen");

@@ -19,8 +19,10 @@ namespace Ice
         public override void Initialize()
         {
             // Runs before any widget is built, so the finished match's recent-game entry is
-            // dropped however the player leaves this screen.
+            // dropped however the player leaves this screen, and losing focus here does not
+            // save it again.
             IceCore.SaveManager.RemoveRecentGame();
+            IceCore.Game.GameStarted = false;
 
             if (IceCore.Resolution.TinyMode)
             {

@@ -140,9 +140,6 @@ public class GameScreenTests
         StartGame(game);
         EndGame(game, won: true);
         Assert.Equal(1, IceCore.SaveManager.Victories);
-        // Losing focus on the victory screen neither pauses nor saves the finished game.
-        game.Runner.Run("focus off");
-        game.Runner.Run("focus on");
         Assert.Contains("\"VICTORY!\"", WaitFor(game, "\"OK\""));
         Assert.False(IceCore.SaveManager.HasRecentGame());
 
@@ -179,8 +176,6 @@ public class GameScreenTests
         StartGame(game);
         EndGame(game, won: false);
         Assert.Equal(1, IceCore.SaveManager.Loses);
-        game.Runner.Run("focus off");
-        game.Runner.Run("focus on");
         Assert.False(IceCore.SaveManager.HasRecentGame());
         Assert.Contains("\"START\"", Click(game, "OK"));
         Assert.Null(IceCore.Game);

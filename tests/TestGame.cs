@@ -50,10 +50,14 @@ public sealed class TestGame : IDisposable
         return this;
     }
 
-    /// <summary>Runs half-second waits until the screen shows the text (loading runs on a thread).</summary>
+    /// <summary>
+    /// Runs half-second waits until the screen shows the text. Loading runs on a thread in real
+    /// time, so the limit is in real seconds.
+    /// </summary>
     public string WaitFor(string text, float maxSeconds = 60)
     {
-        for (float t = 0; t < maxSeconds; t += 0.5f)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < maxSeconds)
         {
             var screen = Run("wait 0.5", "screen");
             if (screen.Contains(text))

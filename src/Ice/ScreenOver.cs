@@ -115,7 +115,6 @@ namespace Ice
         public override void Initialize()
         {
             IceCore.SaveManager.RemoveRecentGame();
-            IceCore.Game.GameStarted = false;
 
             if (IceCore.Resolution.TinyMode)
             {

@@ -19,10 +19,8 @@ namespace Ice
         public override void Initialize()
         {
             // Runs before any widget is built, so the finished match's recent-game entry is
-            // dropped however the player leaves this screen, and losing focus here does not
-            // save it again.
+            // dropped however the player leaves this screen.
             IceCore.SaveManager.RemoveRecentGame();
-            IceCore.Game.GameStarted = false;
 
             if (IceCore.Resolution.TinyMode)
             {

@@ -57,6 +57,17 @@ namespace Ice
 		{
 			foreach (ButtonSelectColor color in this.elements)
 				color.Update(dt);
+			
+			this.highlightMarker = this.ParentScreen.SelectedElement == this;
+			this.controllerMarker.Visible = this.highlightMarker;
+			this.controllerMarker.Transparency = this.elements[0].transparency;
+			this.controllerMarker.Scale = 1;
+		}
+		
+		public void ControllerSideClick(int side)
+		{
+			this.selectedId = MyMathHelper.Mod(this.elements.IndexOf(this.Selected) + side, this.elements.Count);
+			this.Selected = this.elements[this.selectedId];
 		}
 
 		public override void Draw()

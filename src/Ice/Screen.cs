@@ -147,6 +147,7 @@ namespace Ice
 
 			var button = SelectedElement as Button;
 			var buttonImage = SelectedElement as ButtonImage;
+			var colors = SelectedElement as ButtonSelectColorContainer;
 			foreach(var pad in pads)
 			{
 				int side = 0;
@@ -179,6 +180,10 @@ namespace Ice
 					if(buttonImage != null)
 					{
 						buttonImage.ControllerSideClick(side);
+					}
+					if(colors != null)
+					{
+						colors.ControllerSideClick(side);
 					}
 				}
 			}

@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Ice;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class TouchControllerTests
+{
+    // ---- jobs, through the example's scene and loop ----
+
+    [Fact]
+    public void TouchTapOnAStationSendsThePlayersShipsThere()
+    {
+        using var game = new TestGame();
+        var ice = StartGame(game, ControlMode.Simple);
+        var home = ice.PlayerTeam.StationList[0].Position;
+        var target = ice.Stations.Where(s => s.Team != ice.PlayerTeam).OrderBy(s => (s.Position - home).sqrMagnitude).First();
+        ice.MyCamera.MoveTo(target.Position);
+        Run(game, "wait 0.1");
+
+        // A little beside the station: the tap snaps to it.
+        Touch(game, 1, ToScreen(target.Position) + new Vector2(20, 20));
+        Run(game, "lift 1", "wait 0.1");
+
+        Assert.Equal(target.Position, ice.PlayerTeam.SimpleMoveTarget);
+        Assert.All(ice.Ships.Where(s => s.Team == ice.PlayerTeam), s => Assert.Equal<Vector2?>(target.Position, s.TargetPosition));
+    }
+
+    [Fact]
+    public void TouchDragFlickAndPinchMoveAndZoomTheCamera()
+    {
+        using var game = new TestGame();
+        var cam = StartGame(game, ControlMode.Simple).MyCamera;
+        cam.MoveTo(Vector2.zero);
+        Run(game, "wait 0.1");
+
+        // Drag right: the world follows the finger; the finger stops before it lifts, so no flick.
+        Run(game, "touch 1 500 300", "touch 1 540 300", "touch 1 580 300", "touch 1 620 300", "wait 0.3");
+        float dragged = cam.Position.x;
+        Assert.True(dragged < -50, "drag moved the camera to " + cam.Position);
+        Run(game, "lift 1", "wait 0.5");
+        Assert.Equal(dragged, cam.Position.x);
+
+        // Flick: lifted while moving, the camera glides on.
+        Run(game, "touch 1 500 300", "touch 1 540 300", "touch 1 555 300", "touch 1 570 300", "lift 1");
+        float lifted = cam.Position.x;
+        Run(game, "wait 0.5");
+        Assert.True(cam.Position.x < lifted - 20, "no glide after the flick: " + lifted + " -> " + cam.Position.x);
+
+        // Pinch out zooms in, pinch in zooms out.
+        float zoom = cam.Zoom;
+        Run(game, "touch 1 560 300", "touch 2 720 300", "touch 1 520 300", "touch 2 760 300", "touch 1 480 300", "touch 2 800 300", "lift 1", "lift 2");
+        Assert.True(cam.Zoom > zoom, "pinch out: " + zoom + " -> " + cam.Zoom);
+        zoom = cam.Zoom;
+        Run(game, "touch 1 400 300", "touch 2 880 300", "touch 1 450 300", "touch 2 830 300", "touch 1 500 300", "touch 2 780 300", "lift 1", "lift 2");
+        Assert.True(cam.Zoom < zoom, "pinch in: " + zoom + " -> " + cam.Zoom);
+    }
+
+    [Fact]
+    public void TouchHoldInAdvancedModeClearsTheWaypointsAround()
+    {
+        using var game = new TestGame();
+        var ice = StartGame(game, ControlMode.Advanced);
+        // An empty spot, so the waypoint aims at no station.
+        ice.MyCamera.MoveTo(Enumerable.Range(0, 36).Select(i => new Vector2(MathF.Cos(i * 0.1745f), MathF.Sin(i * 0.1745f)) * ice.WorldRadius * 0.5f)
+            .OrderByDescending(p => ice.Stations.Min(s => (s.Position - p).magnitude)).First());
+        Run(game, "wait 0.1");
+
+        Run(game, "touch 1 640 360", "lift 1", "wait 0.2");
+        Assert.Single(ice.PlayerTeam.MoveTargets.Where(m => m.Alive));
+
+        Run(game, "touch 1 660 380", "wait 1.2", "lift 1", "wait 0.2");
+        Assert.Empty(ice.PlayerTeam.MoveTargets.Where(m => m.Alive));
+    }
+
+    [Fact]
+    public void TouchTapOnAMenuButtonClicksIt()
+    {
+        using var game = new TestGame();
+        Boot(game);
+        Touch(game, 1, Centre(Screen(game), "START"));
+        Run(game, "lift 1");
+        WaitFor(game, "PLAY!");
+    }
+
+    [Fact]
+    public void ControllerMovesThroughTheMenus()
+    {
+        using var game = new TestGame();
+        Boot(game);
+        Run(game, "stick L 0 0", "pad A", "wait 0.5");
+        Assert.Contains("\"PLAY!\"", Screen(game));
+        Run(game, "pad B", "wait 0.5");
+        Assert.DoesNotContain("\"PLAY!\"", Screen(game));
+        Run(game, "pad A", "wait 0.5");
+
+        // DIFFICULTY and MODE cycle both ways.
+        Run(game, "pad Down", "pad Right");
+        Assert.Contains("\"DIFFICULTY: EASY\"", Screen(game));
+        Run(game, "pad Left", "pad Left");
+        Assert.Contains("\"DIFFICULTY: HARD\"", Screen(game));
+        Run(game, "pad Down", "pad Right");
+        Assert.Contains("\"MODE: ADVANCED\"", Screen(game));
+
+        // The colour row shows its marker and takes left/right; the help shows the chosen colour.
+        Run(game, "pad Down", "wait 0.1");
+        var square = Regex.Match(Screen(game), "image StationSquare at \\d+,(\\d+)").Groups[1].Value;
+        Assert.Matches("image MarkerLeft at \\d+," + square + " ", Screen(game));
+        Run(game, "pad Right", "pad Down", "pad A", "wait 1", "pad A", "wait 1");
+        Assert.Matches("image HelpShipsSprite .* color " + Hex(Balance.TeamColors[1]), Screen(game));
+    }
+
+    [Fact]
+    public void ControllerMovesUnitsCameraZoomAndSpendsUpgrades()
+    {
+        using var game = new TestGame();
+        var ice = StartGame(game, ControlMode.Simple);
+        var cam = ice.MyCamera;
+        cam.MoveTo(Vector2.zero);
+        Run(game, "stick L 0 0", "wait 0.1");
+
+        Run(game, "stick L 1 0", "wait 0.5", "stick L 0 0");
+        Assert.True(cam.Position.x > 100, "left stick: " + cam.Position);
+        float zoom = cam.Zoom;
+        Run(game, "stick R 0 1", "wait 0.3", "stick R 0 0");
+        Assert.True(cam.Zoom > zoom, "right stick: " + zoom + " -> " + cam.Zoom);
+
+        // A: the units go to the crosshair (or the station it is on).
+        Run(game, "pad A", "wait 0.1");
+        var target = ice.PlayerTeam.SimpleMoveTarget;
+        Assert.True((target - cam.Position).magnitude < 80 / cam.Zoom, "A sent the units to " + target + ", camera at " + cam.Position);
+        Assert.All(ice.Ships.Where(s => s.Team == ice.PlayerTeam), s => Assert.Equal<Vector2?>(target, s.TargetPosition));
+
+        // Y without premium: the speed stays Normal.
+        Run(game, "pad Y");
+        Assert.Equal(GameSpeed.Normal, ice.GameSpeed);
+
+        var team = ice.PlayerTeam;
+        team.UpgradesAvailabe = 3;
+        Run(game, "pad Up", "pad Left", "pad Right", "pad Up");
+        Assert.Equal((2, 2, 2, 0), (team.Health, team.Attack, team.Speed, team.UpgradesAvailabe));
+    }
+
+    [Fact]
+    public void ControllerYTogglesTheGameSpeedWithPremium()
+    {
+        using var game = new TestGame();
+        Boot(game);
+        FakePremiumPurchase();
+        var ice = StartGame(game, ControlMode.Simple);
+        Run(game, "stick L 0 0", "pad Y");
+        Assert.Equal(GameSpeed.Fast, ice.GameSpeed);
+        Run(game, "pad Y");
+        Assert.Equal(GameSpeed.Normal, ice.GameSpeed);
+    }
+
+    // ---- TouchPanelState's rules, through InputManager ----
+
+    [Fact]
+    public void TapOnReleaseOfAShortStillTouchHoldAfterASecondInstead()
+    {
+        var input = NewInput();
+        Step(input, T(1, TouchPhase.Began, 100, 100));
+        Step(input, T(1, TouchPhase.Moved, 120, 110));
+        Assert.Empty(input.Gestures);
+        Step(input, T(1, TouchPhase.Ended, 120, 110));
+        var tap = Assert.Single(input.Gestures);
+        Assert.Equal((GestureType.Tap, new Vector2(120, 110)), (tap.GestureType, tap.Position));
+
+        // Kept still for a second: one Hold while it is down, no Tap when it lifts.
+        var seen = new List<GestureType>();
+        seen.AddRange(Step(input, T(2, TouchPhase.Began, 300, 300)));
+        for (int i = 0; i < 70; i++)
+            seen.AddRange(Step(input, T(2, TouchPhase.Stationary, 300, 300)));
+        Assert.Equal(new[] { GestureType.Hold }, seen);
+        Assert.Empty(Step(input, T(2, TouchPhase.Ended, 300, 300)));
+
+        // Lifted just before the hold time: still a Tap.
+        Step(input, T(3, TouchPhase.Began, 300, 300));
+        for (int i = 0; i < 58; i++)
+            Assert.Empty(Step(input, T(3, TouchPhase.Stationary, 300, 300)));
+        Assert.Equal(new[] { GestureType.Tap }, Step(input, T(3, TouchPhase.Ended, 300, 300)));
+    }
+
+    [Fact]
+    public void DragGivesPerEventDeltasThenDragCompleteAndAFlickOnlyWhenLiftedMoving()
+    {
+        var input = NewInput();
+        Step(input, T(1, TouchPhase.Began, 100, 100));
+        Assert.Empty(Step(input, T(1, TouchPhase.Moved, 130, 100)));
+        Assert.Equal(new[] { GestureType.FreeDrag }, Step(input, T(1, TouchPhase.Moved, 150, 100)));
+        Assert.Equal((new Vector2(150, 100), new Vector2(20, 0)), (input.Gestures[0].Position, input.Gestures[0].Delta));
+        Step(input, T(1, TouchPhase.Moved, 170, 100));
+        Assert.Equal(new Vector2(20, 0), input.Gestures[0].Delta);
+        Assert.Equal(new[] { GestureType.DragComplete, GestureType.Flick }, Step(input, T(1, TouchPhase.Ended, 170, 100)));
+        Assert.True(input.Gestures[1].Delta.x > 100, "flick velocity in px/s: " + input.Gestures[1].Delta);
+
+        // Stopped before lifting: DragComplete only, and no Tap.
+        Step(input, T(2, TouchPhase.Began, 100, 100));
+        Step(input, T(2, TouchPhase.Moved, 200, 100));
+        for (int i = 0; i < 20; i++)
+            Step(input, T(2, TouchPhase.Stationary, 200, 100));
+        Assert.Equal(new[] { GestureType.DragComplete }, Step(input, T(2, TouchPhase.Ended, 200, 100)));
+    }
+
+    [Fact]
+    public void PinchCarriesBothTouchesEndsWithPinchCompleteAndBlocksTapAndFlick()
+    {
+        var input = NewInput();
+        Step(input, T(1, TouchPhase.Began, 100, 100));
+        Step(input, T(1, TouchPhase.Moved, 150, 100));
+        // A second finger during a drag ends the drag.
+        Assert.Equal(new[] { GestureType.DragComplete }, Step(input, T(1, TouchPhase.Stationary, 150, 100), T(2, TouchPhase.Began, 300, 100)));
+        Assert.Equal(new[] { GestureType.Pinch }, Step(input, T(1, TouchPhase.Moved, 140, 100), T(2, TouchPhase.Moved, 320, 100)));
+        var pinch = input.Gestures[0];
+        Assert.Equal((new Vector2(140, 100), new Vector2(320, 100), new Vector2(-10, 0), new Vector2(20, 0)), (pinch.Position, pinch.Position2, pinch.Delta, pinch.Delta2));
+        Assert.Equal(new[] { GestureType.PinchComplete }, Step(input, T(1, TouchPhase.Ended, 140, 100), T(2, TouchPhase.Stationary, 320, 100)));
+
+        // The finger left behind neither taps nor, within half a second of the pinch, flicks.
+        Step(input, T(2, TouchPhase.Moved, 380, 100));
+        Assert.Equal(new[] { GestureType.FreeDrag, GestureType.DragComplete }, Step(input, T(2, TouchPhase.Ended, 440, 100)));
+        Step(input, T(3, TouchPhase.Began, 500, 500));
+        Assert.Equal(new[] { GestureType.Tap }, Step(input, T(3, TouchPhase.Ended, 500, 500)));
+    }
+
+    [Fact]
+    public void OnlyEnabledGesturesAreReported()
+    {
+        EngineLoop.Reset();
+        var panel = new TouchPanelState { EnabledGestures = GestureType.Tap | GestureType.Flick };
+        var seen = new List<GestureType>();
+        void Event(int id, TouchLocationState state, float x)
+        {
+            EngineLoop.Frame();
+            panel.AddEvent(id, state, new Vector2(x, 0));
+            panel.GetState();
+            while (panel.IsGestureAvailable)
+                seen.Add(panel.ReadGesture().GestureType);
+        }
+        Event(1, TouchLocationState.Pressed, 0);
+        Event(1, TouchLocationState.Moved, 100);
+        Event(1, TouchLocationState.Released, 200);
+        Event(2, TouchLocationState.Pressed, 0);
+        Event(2, TouchLocationState.Released, 0);
+        Assert.Equal(new[] { GestureType.Flick, GestureType.Tap }, seen);
+    }
+
+    [Fact]
+    public void ATouchIsPressedOnceAndReleasedOnceThenDropped()
+    {
+        var input = NewInput();
+        var states = new List<string>();
+        void Record() => states.Add(string.Join(",", input.TouchLocations.Where(l => l.Id != 0).Select(l => l.Id + ":" + l.State)));
+        Step(input, T(1, TouchPhase.Began, 10, 10)); Record();
+        Step(input, T(1, TouchPhase.Stationary, 10, 10), T(2, TouchPhase.Began, 50, 50)); Record();
+        Step(input, T(1, TouchPhase.Ended, 10, 10), T(2, TouchPhase.Moved, 60, 50)); Record();
+        Step(input, T(2, TouchPhase.Canceled, 60, 50)); Record();
+        Step(input); Record();
+        Assert.Equal(new[] { "1:Pressed", "1:Moved,2:Pressed", "1:Released,2:Moved", "2:Released", "" }, states);
+    }
+
+    // ---- helpers ----
+
+    // Starts a game as ScreenGameLoading and its callback do, then waits for the HUD.
+    static IceGame StartGame(TestGame game, ControlMode mode)
+    {
+        if (!Screen(game).Contains("\"START\""))
+            Boot(game);
+        var ice = new IceGame { DifficultyMode = DifficultyMode.Normal, WorldSize = WorldSize.Tiny, PlayerColor = Balance.TeamColors[0], ControlMode = mode };
+        int done = 0;
+        bool ok = false;
+        IceCore.StartGameThreaded(ice, success => { ok = success; Volatile.Write(ref done, 1); });
+        // Loading takes real time; Runner, not Run: the loading thread prints while frames run.
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (Volatile.Read(ref done) == 0 && clock.Elapsed.TotalSeconds < 60)
+        {
+            game.Runner.Run("wait 0.1");
+            Thread.Sleep(10);
+        }
+        if (!ok)
+            Assert.Fail("the game did not load\n" + Run(game, "screen"));
+        IceCore.ScreenManager.ChangeScreen(new ScreenGame());
+        WaitFor(game, "ATTACK:");
+        return ice;
+    }
+
+    // What the store would send for a bought premium; nothing but this test makes one.
+    static void FakePremiumPurchase()
+    {
+        var product = (Product)Activator.CreateInstance(typeof(Product), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { "premium" }, null);
+        var args = (PurchaseEventArgs)Activator.CreateInstance(typeof(PurchaseEventArgs), true);
+        typeof(PurchaseEventArgs).GetProperty("purchasedProduct").SetValue(args, product);
+        StoreLogic.instance.ProcessPurchase(args);
+        Assert.True(IceCore.IsPremium);
+    }
+
+    // TestGame reads its output while other threads (loading, the master-server download) may
+    // print to it; holding the writer's lock keeps them apart.
+    static string Run(TestGame game, params string[] lines) { lock (Console.Out) return game.Run(lines); }
+    static string Screen(TestGame game) => Run(game, "screen");
+    static void WaitFor(TestGame game, string text) { lock (Console.Out) game.WaitFor(text); }
+    static void Boot(TestGame game) { lock (Console.Out) game.Boot(); }
+
+    static void Touch(TestGame game, int id, Vector2 p) => Run(game, "touch " + id + " " + (int)p.x + " " + (int)p.y);
+
+    static Vector2 ToScreen(Vector2 world) => UnityEngine.Camera.main.WorldToScreenPoint(world);
+
+    static Vector2 Centre(string screen, string text)
+    {
+        var m = Regex.Match(screen, "text \"" + Regex.Escape(text) + "\" at (\\d+),(\\d+)");
+        Assert.True(m.Success, "not on screen: " + text);
+        return new Vector2(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value));
+    }
+
+    static string Hex(Color c) => ((Color32)c).r.ToString("X2") + ((Color32)c).g.ToString("X2") + ((Color32)c).b.ToString("X2");
+
+    static InputManager NewInput()
+    {
+        EngineLoop.Reset();
+        return new InputManager();
+    }
+
+    // One frame with these touches; returns the gestures it gave.
+    static GestureType[] Step(InputManager input, params UnityEngine.Touch[] touches)
+    {
+        Input.SetTouches(touches);
+        EngineLoop.Frame();
+        input.Update(EngineLoop.FrameTime);
+        return input.Gestures.Select(g => g.GestureType).ToArray();
+    }
+
+    static UnityEngine.Touch T(int id, TouchPhase phase, float x, float y) => new UnityEngine.Touch { fingerId = id, phase = phase, position = new Vector2(x, y) };
+}

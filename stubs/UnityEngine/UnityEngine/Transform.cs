@@ -44,10 +44,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 oldPosition = position;

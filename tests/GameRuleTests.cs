@@ -146,8 +146,7 @@ public class GameRuleTests
 
     /// <summary>
     /// Runs frames until the game screen updates a loaded game, for at most a minute of real time
-    /// (loading runs on a thread while frames run as fast as they can). Only the runner is used
-    /// meanwhile: TestGame.Run reads the output while the loading thread may still write to it.
+    /// (loading runs on a thread while frames run as fast as they can).
     /// </summary>
     private static void WaitForGame(TestGame game)
     {

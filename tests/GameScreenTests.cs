@@ -7,8 +7,8 @@ using Xunit;
 
 /// <summary>
 /// The in-game screens: loading, ad, the game with its HUD, pause, saved game, victory, game over
-/// and rating. The game loads on a thread that prints while frames run, so these helpers read the
-/// screen straight from ScreenListing and never read the shared output then.
+/// and rating. These helpers read the screen straight from ScreenListing and wait for a shown
+/// screen's buttons to be ready.
 /// </summary>
 public class GameScreenTests
 {

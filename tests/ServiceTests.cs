@@ -44,7 +44,7 @@ public class ServiceTests
         Assert.DoesNotContain("PRO", offered);
 
         // Another product bought does not unlock it; a game still shows its ad and has no fast forward.
-        StoreLogic.instance.ProcessPurchase(Purchase("coins"));
+        StoreLogic.instance.ProcessPurchase(TestGame.Purchase("coins"));
         Assert.Contains("ProcessPurchase: FAIL. Unrecognized product: 'coins'", game.Output);
         Play(game);
         Assert.Contains("ShowDefaultAd()", game.Output);
@@ -61,7 +61,7 @@ public class ServiceTests
         game.Boot();
         game.Click("START");
         game.Click("WORLD SIZE: NORMAL");
-        Assert.Equal(PurchaseProcessingResult.Complete, StoreLogic.instance.ProcessPurchase(Purchase("premium")));
+        Assert.Equal(PurchaseProcessingResult.Complete, StoreLogic.instance.ProcessPurchase(TestGame.Purchase("premium")));
         game.Run("wait 0.5");
         Assert.DoesNotContain("YOU NEED PREMIUM", game.Screen());
         game.Click("WORLD SIZE: NORMAL");
@@ -119,7 +119,7 @@ public class ServiceTests
             data = game.DataPath;
             PlayerPrefs.SetInt(AdHandler.AdCountAdmob, 3);
             game.Boot();
-            Assert.True(game.Until(() => GameMasterServer.instance.downloaded));
+            Assert.True(Until(game, () => GameMasterServer.instance.downloaded));
             Assert.Equal(40f, PlayerPrefs.GetFloat("masterserver_admob", 0));
             Assert.Equal(60f, PlayerPrefs.GetFloat("masterserver_unity", 0));
             // TimeStamp 1 is newer than none stored, but not newer than the 1 stored by the first run.
@@ -133,7 +133,7 @@ public class ServiceTests
         using var game = Start();
         PlayerPrefs.SetFloat("masterserver_admob", 70);
         game.Boot();
-        Assert.True(game.Until(() => game.Output.Contains("Exception:")));
+        Assert.True(Until(game, () => game.Output.Contains("Exception:")));
         Assert.Contains("Master Server Received: \n", game.Output);
         Assert.False(GameMasterServer.instance.downloaded);
         Assert.Equal(70f, GameMasterServer.instance.AdMob);
@@ -200,9 +200,9 @@ public class ServiceTests
     }
 
     /// <summary>A fresh game with the ad-weights address set before the first frame, signed out.</summary>
-    private static Game Start(string data = null, string masterServer = null)
+    private static TestGame Start(string data = null, string masterServer = null)
     {
-        var game = new Game(data);
+        var game = new TestGame(data);
         GameMasterServer.instance.masterServerUrl = masterServer ?? "http://127.0.0.1:" + FreePort() + "/";
         // CloudOnce's state is static and outlives a run here; a new run starts signed out.
         typeof(Cloud).GetField("<IsSignedIn>k__BackingField", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
@@ -211,7 +211,7 @@ public class ServiceTests
     }
 
     /// <summary>From the main menu to a running game (help pages and saved game skipped); returns the output.</summary>
-    private static string Play(Game game)
+    private static string Play(TestGame game)
     {
         int mark = game.Output.Length;
         if (game.Screen().Contains("\"START\""))
@@ -226,7 +226,7 @@ public class ServiceTests
     }
 
     /// <summary>Plays a game and gives the player every station, so that the game's own rules declare the win.</summary>
-    private static void Win(Game game)
+    private static void Win(TestGame game)
     {
         Play(game);
         for (int i = 0; i < IceCore.Game.Stations.Count; i++)
@@ -235,19 +235,10 @@ public class ServiceTests
     }
 
     /// <summary>The click command for a point dx pixels right of a text's centre.</summary>
-    private static string ClickRightOf(Game game, string text, int dx)
+    private static string ClickRightOf(TestGame game, string text, int dx)
     {
         var m = Regex.Match(game.Screen(), "text \"" + Regex.Escape(text) + "\" at (\\d+),(\\d+)");
         return "click " + (int.Parse(m.Groups[1].Value) + dx) + " " + m.Groups[2].Value;
-    }
-
-    /// <summary>A purchase event for the product, built by reflection: the stand-in never reports one.</summary>
-    private static PurchaseEventArgs Purchase(string productId)
-    {
-        var product = (Product)typeof(Product).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(string) }).Invoke(new object[] { productId });
-        var args = (PurchaseEventArgs)typeof(PurchaseEventArgs).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, System.Type.EmptyTypes).Invoke(null);
-        typeof(PurchaseEventArgs).GetProperty("purchasedProduct").SetValue(args, product);
-        return args;
     }
 
     private static int FreePort()
@@ -282,43 +273,12 @@ public class ServiceTests
         return listener;
     }
 
-    /// <summary>
-    /// A TestGame whose every call holds the lock of the synchronized writer (Console.Out) its
-    /// output goes through: TestGame reads the captured text while the game's loading thread or the
-    /// ad-weights download may be writing it, and a StringBuilder read during a write can throw.
-    /// Until and WaitFor sleep between steps, so those threads get the lock and real time.
-    /// </summary>
-    private sealed class Game : System.IDisposable
+    /// <summary>Runs half-second waits until the condition holds, for at most a minute of real time.</summary>
+    private static bool Until(TestGame game, System.Func<bool> condition)
     {
-        readonly TestGame game;
-
-        public Game(string dataPath) { game = new TestGame(dataPath); }
-
-        public string DataPath => game.DataPath;
-        public string Output { get { lock (System.Console.Out) return game.Output; } }
-        public string Run(params string[] lines) { lock (System.Console.Out) return game.Run(lines); }
-        public string Screen() => Run("screen");
-        public string Click(string text) { lock (System.Console.Out) return game.Click(text); }
-        public void Boot() { lock (System.Console.Out) game.Boot(); }
-
-        public bool Until(System.Func<bool> condition)
-        {
-            for (int i = 0; i < 600; i++)
-            {
-                if (condition())
-                    return true;
-                Run("wait 0.5");
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
-        public void WaitFor(string text)
-        {
-            Assert.True(Until(() => Screen().Contains(text)), "never shown: " + text + "\n" + Screen());
-        }
-
-        public void Dispose() { lock (System.Console.Out) game.Dispose(); }
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); !condition() && clock.Elapsed.TotalSeconds < 60; )
+            game.Run("wait 0.5");
+        return condition();
     }
 
     private static string RepoRoot()

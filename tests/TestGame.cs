@@ -78,6 +78,19 @@ public sealed class TestGame : IDisposable
         throw new Xunit.Sdk.XunitException("not on screen: " + text + "\n" + Screen());
     }
 
+    /// <summary>
+    /// A purchase event for the product, built by reflection: the billing stand-in never reports
+    /// one, so only tests can fake a purchase, through StoreLogic.ProcessPurchase.
+    /// </summary>
+    public static UnityEngine.Purchasing.PurchaseEventArgs Purchase(string productId)
+    {
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var product = (UnityEngine.Purchasing.Product)Activator.CreateInstance(typeof(UnityEngine.Purchasing.Product), flags, null, new object[] { productId }, null);
+        var args = (UnityEngine.Purchasing.PurchaseEventArgs)Activator.CreateInstance(typeof(UnityEngine.Purchasing.PurchaseEventArgs), true);
+        typeof(UnityEngine.Purchasing.PurchaseEventArgs).GetProperty("purchasedProduct").SetValue(args, product);
+        return args;
+    }
+
     public void Dispose()
     {
         Runner.End();

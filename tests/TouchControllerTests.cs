@@ -21,11 +21,11 @@ public class TouchControllerTests
         var home = ice.PlayerTeam.StationList[0].Position;
         var target = ice.Stations.Where(s => s.Team != ice.PlayerTeam).OrderBy(s => (s.Position - home).sqrMagnitude).First();
         ice.MyCamera.MoveTo(target.Position);
-        Run(game, "wait 0.1");
+        game.Run("wait 0.1");
 
         // A little beside the station: the tap snaps to it.
         Touch(game, 1, ToScreen(target.Position) + new Vector2(20, 20));
-        Run(game, "lift 1", "wait 0.1");
+        game.Run("lift 1", "wait 0.1");
 
         Assert.Equal(target.Position, ice.PlayerTeam.SimpleMoveTarget);
         Assert.All(ice.Ships.Where(s => s.Team == ice.PlayerTeam), s => Assert.Equal<Vector2?>(target.Position, s.TargetPosition));
@@ -37,27 +37,27 @@ public class TouchControllerTests
         using var game = new TestGame();
         var cam = StartGame(game, ControlMode.Simple).MyCamera;
         cam.MoveTo(Vector2.zero);
-        Run(game, "wait 0.1");
+        game.Run("wait 0.1");
 
         // Drag right: the world follows the finger; the finger stops before it lifts, so no flick.
-        Run(game, "touch 1 500 300", "touch 1 540 300", "touch 1 580 300", "touch 1 620 300", "wait 0.3");
+        game.Run("touch 1 500 300", "touch 1 540 300", "touch 1 580 300", "touch 1 620 300", "wait 0.3");
         float dragged = cam.Position.x;
         Assert.True(dragged < -50, "drag moved the camera to " + cam.Position);
-        Run(game, "lift 1", "wait 0.5");
+        game.Run("lift 1", "wait 0.5");
         Assert.Equal(dragged, cam.Position.x);
 
         // Flick: lifted while moving, the camera glides on.
-        Run(game, "touch 1 500 300", "touch 1 540 300", "touch 1 555 300", "touch 1 570 300", "lift 1");
+        game.Run("touch 1 500 300", "touch 1 540 300", "touch 1 555 300", "touch 1 570 300", "lift 1");
         float lifted = cam.Position.x;
-        Run(game, "wait 0.5");
+        game.Run("wait 0.5");
         Assert.True(cam.Position.x < lifted - 20, "no glide after the flick: " + lifted + " -> " + cam.Position.x);
 
         // Pinch out zooms in, pinch in zooms out.
         float zoom = cam.Zoom;
-        Run(game, "touch 1 560 300", "touch 2 720 300", "touch 1 520 300", "touch 2 760 300", "touch 1 480 300", "touch 2 800 300", "lift 1", "lift 2");
+        game.Run("touch 1 560 300", "touch 2 720 300", "touch 1 520 300", "touch 2 760 300", "touch 1 480 300", "touch 2 800 300", "lift 1", "lift 2");
         Assert.True(cam.Zoom > zoom, "pinch out: " + zoom + " -> " + cam.Zoom);
         zoom = cam.Zoom;
-        Run(game, "touch 1 400 300", "touch 2 880 300", "touch 1 450 300", "touch 2 830 300", "touch 1 500 300", "touch 2 780 300", "lift 1", "lift 2");
+        game.Run("touch 1 400 300", "touch 2 880 300", "touch 1 450 300", "touch 2 830 300", "touch 1 500 300", "touch 2 780 300", "lift 1", "lift 2");
         Assert.True(cam.Zoom < zoom, "pinch in: " + zoom + " -> " + cam.Zoom);
     }
 
@@ -69,12 +69,12 @@ public class TouchControllerTests
         // An empty spot, so the waypoint aims at no station.
         ice.MyCamera.MoveTo(Enumerable.Range(0, 36).Select(i => new Vector2(MathF.Cos(i * 0.1745f), MathF.Sin(i * 0.1745f)) * ice.WorldRadius * 0.5f)
             .OrderByDescending(p => ice.Stations.Min(s => (s.Position - p).magnitude)).First());
-        Run(game, "wait 0.1");
+        game.Run("wait 0.1");
 
-        Run(game, "touch 1 640 360", "lift 1", "wait 0.2");
+        game.Run("touch 1 640 360", "lift 1", "wait 0.2");
         Assert.Single(ice.PlayerTeam.MoveTargets.Where(m => m.Alive));
 
-        Run(game, "touch 1 660 380", "wait 1.2", "lift 1", "wait 0.2");
+        game.Run("touch 1 660 380", "wait 1.2", "lift 1", "wait 0.2");
         Assert.Empty(ice.PlayerTeam.MoveTargets.Where(m => m.Alive));
     }
 
@@ -82,37 +82,37 @@ public class TouchControllerTests
     public void TouchTapOnAMenuButtonClicksIt()
     {
         using var game = new TestGame();
-        Boot(game);
-        Touch(game, 1, Centre(Screen(game), "START"));
-        Run(game, "lift 1");
-        WaitFor(game, "PLAY!");
+        game.Boot();
+        Touch(game, 1, Centre(game.Screen(), "START"));
+        game.Run("lift 1");
+        game.WaitFor("PLAY!");
     }
 
     [Fact]
     public void ControllerMovesThroughTheMenus()
     {
         using var game = new TestGame();
-        Boot(game);
-        Run(game, "stick L 0 0", "pad A", "wait 0.5");
-        Assert.Contains("\"PLAY!\"", Screen(game));
-        Run(game, "pad B", "wait 0.5");
-        Assert.DoesNotContain("\"PLAY!\"", Screen(game));
-        Run(game, "pad A", "wait 0.5");
+        game.Boot();
+        game.Run("stick L 0 0", "pad A", "wait 0.5");
+        Assert.Contains("\"PLAY!\"", game.Screen());
+        game.Run("pad B", "wait 0.5");
+        Assert.DoesNotContain("\"PLAY!\"", game.Screen());
+        game.Run("pad A", "wait 0.5");
 
         // DIFFICULTY and MODE cycle both ways.
-        Run(game, "pad Down", "pad Right");
-        Assert.Contains("\"DIFFICULTY: EASY\"", Screen(game));
-        Run(game, "pad Left", "pad Left");
-        Assert.Contains("\"DIFFICULTY: HARD\"", Screen(game));
-        Run(game, "pad Down", "pad Right");
-        Assert.Contains("\"MODE: ADVANCED\"", Screen(game));
+        game.Run("pad Down", "pad Right");
+        Assert.Contains("\"DIFFICULTY: EASY\"", game.Screen());
+        game.Run("pad Left", "pad Left");
+        Assert.Contains("\"DIFFICULTY: HARD\"", game.Screen());
+        game.Run("pad Down", "pad Right");
+        Assert.Contains("\"MODE: ADVANCED\"", game.Screen());
 
         // The colour row shows its marker and takes left/right; the help shows the chosen colour.
-        Run(game, "pad Down", "wait 0.1");
-        var square = Regex.Match(Screen(game), "image StationSquare at \\d+,(\\d+)").Groups[1].Value;
-        Assert.Matches("image MarkerLeft at \\d+," + square + " ", Screen(game));
-        Run(game, "pad Right", "pad Down", "pad A", "wait 1", "pad A", "wait 1");
-        Assert.Matches("image HelpShipsSprite .* color " + Hex(Balance.TeamColors[1]), Screen(game));
+        game.Run("pad Down", "wait 0.1");
+        var square = Regex.Match(game.Screen(), "image StationSquare at \\d+,(\\d+)").Groups[1].Value;
+        Assert.Matches("image MarkerLeft at \\d+," + square + " ", game.Screen());
+        game.Run("pad Right", "pad Down", "pad A", "wait 1", "pad A", "wait 1");
+        Assert.Matches("image HelpShipsSprite .* color " + Hex(Balance.TeamColors[1]), game.Screen());
     }
 
     [Fact]
@@ -122,27 +122,27 @@ public class TouchControllerTests
         var ice = StartGame(game, ControlMode.Simple);
         var cam = ice.MyCamera;
         cam.MoveTo(Vector2.zero);
-        Run(game, "stick L 0 0", "wait 0.1");
+        game.Run("stick L 0 0", "wait 0.1");
 
-        Run(game, "stick L 1 0", "wait 0.5", "stick L 0 0");
+        game.Run("stick L 1 0", "wait 0.5", "stick L 0 0");
         Assert.True(cam.Position.x > 100, "left stick: " + cam.Position);
         float zoom = cam.Zoom;
-        Run(game, "stick R 0 1", "wait 0.3", "stick R 0 0");
+        game.Run("stick R 0 1", "wait 0.3", "stick R 0 0");
         Assert.True(cam.Zoom > zoom, "right stick: " + zoom + " -> " + cam.Zoom);
 
         // A: the units go to the crosshair (or the station it is on).
-        Run(game, "pad A", "wait 0.1");
+        game.Run("pad A", "wait 0.1");
         var target = ice.PlayerTeam.SimpleMoveTarget;
         Assert.True((target - cam.Position).magnitude < 80 / cam.Zoom, "A sent the units to " + target + ", camera at " + cam.Position);
         Assert.All(ice.Ships.Where(s => s.Team == ice.PlayerTeam), s => Assert.Equal<Vector2?>(target, s.TargetPosition));
 
         // Y without premium: the speed stays Normal.
-        Run(game, "pad Y");
+        game.Run("pad Y");
         Assert.Equal(GameSpeed.Normal, ice.GameSpeed);
 
         var team = ice.PlayerTeam;
         team.UpgradesAvailabe = 3;
-        Run(game, "pad Up", "pad Left", "pad Right", "pad Up");
+        game.Run("pad Up", "pad Left", "pad Right", "pad Up");
         Assert.Equal((2, 2, 2, 0), (team.Health, team.Attack, team.Speed, team.UpgradesAvailabe));
     }
 
@@ -150,12 +150,12 @@ public class TouchControllerTests
     public void ControllerYTogglesTheGameSpeedWithPremium()
     {
         using var game = new TestGame();
-        Boot(game);
+        game.Boot();
         FakePremiumPurchase();
         var ice = StartGame(game, ControlMode.Simple);
-        Run(game, "stick L 0 0", "pad Y");
+        game.Run("stick L 0 0", "pad Y");
         Assert.Equal(GameSpeed.Fast, ice.GameSpeed);
-        Run(game, "pad Y");
+        game.Run("pad Y");
         Assert.Equal(GameSpeed.Normal, ice.GameSpeed);
     }
 
@@ -269,8 +269,8 @@ public class TouchControllerTests
     // Starts a game as ScreenGameLoading and its callback do, then waits for the HUD.
     static IceGame StartGame(TestGame game, ControlMode mode)
     {
-        if (!Screen(game).Contains("\"START\""))
-            Boot(game);
+        if (!game.Screen().Contains("\"START\""))
+            game.Boot();
         var ice = new IceGame { DifficultyMode = DifficultyMode.Normal, WorldSize = WorldSize.Tiny, PlayerColor = Balance.TeamColors[0], ControlMode = mode };
         int done = 0;
         bool ok = false;
@@ -283,30 +283,20 @@ public class TouchControllerTests
             Thread.Sleep(10);
         }
         if (!ok)
-            Assert.Fail("the game did not load\n" + Run(game, "screen"));
+            Assert.Fail("the game did not load\n" + game.Run("screen"));
         IceCore.ScreenManager.ChangeScreen(new ScreenGame());
-        WaitFor(game, "ATTACK:");
+        game.WaitFor("ATTACK:");
         return ice;
     }
 
     // What the store would send for a bought premium; nothing but this test makes one.
     static void FakePremiumPurchase()
     {
-        var product = (Product)Activator.CreateInstance(typeof(Product), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { "premium" }, null);
-        var args = (PurchaseEventArgs)Activator.CreateInstance(typeof(PurchaseEventArgs), true);
-        typeof(PurchaseEventArgs).GetProperty("purchasedProduct").SetValue(args, product);
-        StoreLogic.instance.ProcessPurchase(args);
+        StoreLogic.instance.ProcessPurchase(TestGame.Purchase("premium"));
         Assert.True(IceCore.IsPremium);
     }
 
-    // TestGame reads its output while other threads (loading, the master-server download) may
-    // print to it; holding the writer's lock keeps them apart.
-    static string Run(TestGame game, params string[] lines) { lock (Console.Out) return game.Run(lines); }
-    static string Screen(TestGame game) => Run(game, "screen");
-    static void WaitFor(TestGame game, string text) { lock (Console.Out) game.WaitFor(text); }
-    static void Boot(TestGame game) { lock (Console.Out) game.Boot(); }
-
-    static void Touch(TestGame game, int id, Vector2 p) => Run(game, "touch " + id + " " + (int)p.x + " " + (int)p.y);
+    static void Touch(TestGame game, int id, Vector2 p) => game.Run("touch " + id + " " + (int)p.x + " " + (int)p.y);
 
     static Vector2 ToScreen(Vector2 world) => UnityEngine.Camera.main.WorldToScreenPoint(world);
 

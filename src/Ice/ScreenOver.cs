@@ -115,6 +115,7 @@ namespace Ice
         public override void Initialize()
         {
             IceCore.SaveManager.RemoveRecentGame();
+            IceCore.Game.GameStarted = false;
 
             if (IceCore.Resolution.TinyMode)
             {

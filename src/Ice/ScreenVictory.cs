@@ -19,8 +19,9 @@ namespace Ice
         public override void Initialize()
         {
             // Runs before any widget is built, so the finished match's recent-game entry is
-            // dropped however the player leaves this screen.
+            // dropped, and not saved again on a focus loss, however the player leaves this screen.
             IceCore.SaveManager.RemoveRecentGame();
+            IceCore.Game.GameStarted = false;
 
             if (IceCore.Resolution.TinyMode)
             {

@@ -50,6 +50,9 @@ public static class SceneBuilder
         image.AddComponent<ContentSizeFitter>();
         ui.progressImagePrefab = Prefab("ProgressImageItem").AddComponent<Image>();
         ui.progressImagePrefab.rectTransform.sizeDelta = new Vector2(100, 10);
+        // The UI items start inactive, as in the scene: the game turns each one on when it shows it.
+        foreach (Component item in new Component[] { ui.textItemPrefab, ui.imageItemPrefab, ui.progressImagePrefab })
+            item.gameObject.SetActive(false);
 
         var sprites = Add<SpriteImageProvider>();
         foreach (FieldInfo field in typeof(SpriteImageProvider).GetFields())

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using InControl;
 using UnityEngine;
 
@@ -11,6 +12,8 @@ public class ScriptRunner
 {
     readonly TextWriter output;
     readonly SortedDictionary<int, Vector2> fingers = new SortedDictionary<int, Vector2>();
+    readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+    double nextFrame;
 
     /// <summary>True once OnApplicationQuit was sent (quit, end of script or Application.Quit).</summary>
     public bool Ended { get; private set; }
@@ -135,14 +138,21 @@ public class ScriptRunner
     void Frames(int count)
     {
         for (int i = 0; i < count && !EngineLoop.QuitRequested; i++)
+        {
+            // No faster than real time, as the Unity player: the game's threads keep pace.
+            double early = nextFrame - clock.Elapsed.TotalSeconds;
+            if (early > 0)
+                Thread.Sleep(TimeSpan.FromSeconds(early));
+            nextFrame = Math.Max(nextFrame, clock.Elapsed.TotalSeconds) + EngineLoop.FrameTime;
             EngineLoop.Frame();
+        }
     }
 
     // One frame with finger id pressed/moved (or lifted); the other fingers stand still.
     void Finger(int id, Vector2 position, bool lift)
     {
         var touches = new List<Touch>();
-        bool moved = fingers.TryGetValue(id, out Vector2 old);
+        bool moved = fingers.ContainsKey(id);
         fingers[id] = position;
         foreach (var f in fingers)
         {
@@ -150,7 +160,6 @@ public class ScriptRunner
             if (f.Key == id)
             {
                 t.phase = lift ? TouchPhase.Ended : moved ? TouchPhase.Moved : TouchPhase.Began;
-                t.deltaPosition = moved ? position - old : Vector2.zero;
             }
             touches.Add(t);
         }

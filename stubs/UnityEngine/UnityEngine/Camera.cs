@@ -11,7 +11,6 @@ namespace UnityEngine
         public Camera() { all.Add(this); }
 
         public float orthographicSize { get; set; } = 5f;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 

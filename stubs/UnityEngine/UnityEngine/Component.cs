@@ -8,7 +8,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 
         // A component carries the name of its GameObject.
         internal override string GetName() { return (object)gameObject != null ? gameObject.name : base.GetName(); }

@@ -56,22 +56,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy)
-                return default(T);
-            T found = GetComponent<T>();
-            if (found != null)
-                return found;
-            foreach (Transform child in ownTransform.children)
-            {
-                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
-                if (found != null)
-                    return found;
-            }
-            return default(T);
-        }
-
         // Creates and attaches a component without Awake. A Transform subclass replaces the
         // Transform, keeping its parent, children and local position, rotation and scale.
         internal Component AddInternal(Type componentType)

@@ -79,13 +79,10 @@ namespace UnityEngine
     // Unity's numbering.
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        A = 97, D = 100, S = 115, W = 119,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        F3 = 284,
         JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
         JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
         JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14,
@@ -96,7 +93,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 

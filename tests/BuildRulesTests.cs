@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Ice;
 using UnityEngine;
 using Xunit;
@@ -37,13 +36,7 @@ public class BuildRulesTests
     public void GeneratedWorldKeepsStationsApartInsideItAndItsSaveLoadsBack()
     {
         using var game = new TestGame().Boot();
-        var world = Start(game, new IceGame
-        {
-            WorldSize = WorldSize.Normal,
-            DifficultyMode = DifficultyMode.Normal,
-            ControlMode = ControlMode.Simple,
-            PlayerColor = Balance.TeamColors[0]
-        });
+        var world = game.StartGame(WorldSize.Normal);
         var stations = Enumerable.Range(0, world.Stations.Count).Select(i => world.Stations[i].Position).ToList();
         Assert.Equal(Balance.StationCount[WorldSize.Normal] + 1, stations.Count);
         for (int i = 0; i < stations.Count; i++)
@@ -56,22 +49,10 @@ public class BuildRulesTests
 
         // Saved as the pause screen does, loaded back as RESUME does.
         world.SaveGameToRecent();
-        var loaded = Start(game, new IceGame { LoadFromRecent = true });
+        var loaded = game.StartGame(loadFromRecent: true);
         Assert.Equal(3200f, loaded.WorldBoundingSphere.Radius);
         Assert.Equal(Vector3.zero, loaded.WorldBoundingSphere.Center);
         Assert.Equal(stations, Enumerable.Range(0, loaded.Stations.Count).Select(i => loaded.Stations[i].Position));
         IceCore.EndGame();
-    }
-
-    // Starts the game through IceCore's loader thread while frames run, and waits for its answer.
-    private static IceGame Start(TestGame game, IceGame world)
-    {
-        bool success = false;
-        var done = new ManualResetEventSlim();
-        IceCore.StartGameThreaded(world, ok => { success = ok; done.Set(); });
-        for (int i = 0; i < 240 && !done.IsSet; i++)
-            game.Run("wait 0.25");
-        Assert.True(done.IsSet && success, "the game did not load\n" + game.Output);
-        return world;
     }
 }

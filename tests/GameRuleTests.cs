@@ -12,7 +12,8 @@ public class GameRuleTests
     [Fact]
     public void TeamAverageShipPositionIsFiniteAndAmongItsShips()
     {
-        using var game = StartGame(WorldSize.Tiny);
+        using var game = new TestGame().Boot();
+        game.StartGame();
         game.Run("wait 0.1");
         foreach (var team in IceCore.Game.Teams.Where(t => t.ShipCount > 0))
         {
@@ -26,7 +27,8 @@ public class GameRuleTests
     [Fact]
     public void NeutralShipsHitBigTeamsHarderAndOneStationAIsHitNeutralsHarder()
     {
-        using var game = StartGame(WorldSize.Tiny);
+        using var game = new TestGame().Boot();
+        game.StartGame();
         var g = IceCore.Game;
         var player = g.PlayerTeam;
         foreach (var station in g.Stations.Where(s => s.Team.Neutral).Take(2))
@@ -46,13 +48,14 @@ public class GameRuleTests
     [Fact]
     public void OnlyWinsOnWorldsBiggerThanNormalCountAsBigVictories()
     {
-        using var game = StartGame(WorldSize.Tiny);
-        WinAndWait(game);
+        using var game = new TestGame().Boot();
+        game.StartGame();
+        game.EndGame();
         Assert.Equal(1, IceCore.SaveManager.Victories);
         Assert.Equal(0, IceCore.SaveManager.VictoriesBig);
 
-        StartGame(game, WorldSize.Small);
-        WinAndWait(game);
+        game.StartGame(WorldSize.Small);
+        game.EndGame();
         Assert.Equal(2, IceCore.SaveManager.Victories);
         Assert.Equal(1, IceCore.SaveManager.VictoriesBig);
     }
@@ -62,8 +65,9 @@ public class GameRuleTests
     {
         string dataPath;
         int stationId;
-        using (var game = StartGame(WorldSize.Tiny, ControlMode.Advanced))
+        using (var game = new TestGame().Boot())
         {
+            game.StartGame(mode: ControlMode.Advanced);
             dataPath = game.DataPath;
             var station = IceCore.Game.PlayerTeam.StationList[0];
             stationId = station.ID;
@@ -76,7 +80,7 @@ public class GameRuleTests
         {
             game.Click("START");
             game.Click("RESUME");
-            WaitForGame(game);
+            game.WaitFor("ATTACK:");
             Assert.Contains(IceCore.Game.PlayerTeam.MoveTargets, mt => mt.TargetStation != null && mt.TargetStation.ID == stationId);
         }
     }
@@ -84,7 +88,8 @@ public class GameRuleTests
     [Fact]
     public void ShipOffTheSectorGridLeavesTheOtherShipsInTheGrid()
     {
-        using var game = StartGame(WorldSize.Normal);   // HUGE: ships may go 1.3 x 3200 from the centre
+        using var game = new TestGame().Boot();
+        game.StartGame(WorldSize.Normal);   // HUGE: ships may go 1.3 x 3200 from the centre
         var g = IceCore.Game;
         var farShip = g.Ships[g.Ships.End - 1];
         farShip.Position = farShip.NextPosition = new Vector2(0, -4150);
@@ -99,7 +104,8 @@ public class GameRuleTests
     [Fact]
     public void WScrollsTheViewUpAndSDown()
     {
-        using var game = StartGame(WorldSize.Tiny);
+        using var game = new TestGame().Boot();
+        game.StartGame();
         var camera = IceCore.Game.MyCamera;
         float start = camera.Position.y;
         game.Run("hold W 0.5");
@@ -112,12 +118,13 @@ public class GameRuleTests
     [Fact]
     public void ControllerSettingOffIgnoresAConnectedPad()
     {
-        using var game = StartGame(WorldSize.Tiny);
+        using var game = new TestGame().Boot();
+        game.StartGame();
         var input = IceCore.ControllerInput;
         var camera = IceCore.Game.MyCamera;
         float start = camera.Position.y;
         IceCore.SaveManager.DisableController = true;   // CONTROLLER: OFF
-        game.Run("stick L 0 1", "wait 0.5");
+        Assert.DoesNotContain("image Tunnel", game.Run("stick L 0 1", "wait 0.5", "screen"));   // no crosshair
         Assert.True(input.HasConnectedControllerIgnoreSettings);
         Assert.False(input.HasConnectedController);
         Assert.Equal(start, camera.Position.y);
@@ -127,34 +134,6 @@ public class GameRuleTests
         Assert.True(input.HasConnectedController);
         Assert.True(camera.Position.y > start + 50, start + " -> " + camera.Position.y);
         game.Run("stick L 0 0");   // the stand-in's pad keeps its state into the next test
-    }
-
-    /// <summary>Boots the example's scene and starts a game as ScreenPlay's PLAY! does, without the help pages and the ad.</summary>
-    private static TestGame StartGame(WorldSize size, ControlMode mode = ControlMode.Simple)
-    {
-        var game = new TestGame().Boot();
-        StartGame(game, size, mode);
-        return game;
-    }
-
-    private static void StartGame(TestGame game, WorldSize size, ControlMode mode = ControlMode.Simple)
-    {
-        var iceGame = new IceGame { WorldSize = size, ControlMode = mode, DifficultyMode = DifficultyMode.Normal, PlayerColor = XnaColors.YellowGreen };
-        IceCore.ScreenManager.ChangeScreen(new ScreenGameLoading { Game = iceGame, Callback = () => IceCore.ScreenManager.ChangeScreen(new ScreenGame()) });
-        WaitForGame(game);
-    }
-
-    /// <summary>
-    /// Runs frames until the game screen updates a loaded game, for at most a minute of real time
-    /// (loading runs on a thread while frames run as fast as they can).
-    /// </summary>
-    private static void WaitForGame(TestGame game)
-    {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (!(IceCore.ScreenManager.CurrentScreen is ScreenGame && IceCore.Game.GameStarted) && clock.Elapsed.TotalSeconds < 60)
-            game.Runner.Run("wait 0.1");
-        Assert.IsType<ScreenGame>(IceCore.ScreenManager.CurrentScreen);
-        game.Run("wait 1");
     }
 
     /// <summary>
@@ -172,17 +151,5 @@ public class GameRuleTests
         float health = victim.Health;
         game.Run("wait 0.02");
         return (health - victim.Health) / (attacker.Team.DamageEvaluated * Time.deltaTime);
-    }
-
-    /// <summary>Gives every station to the player at full health and waits for the victory screen.</summary>
-    private static void WinAndWait(TestGame game)
-    {
-        foreach (var station in IceCore.Game.Stations)
-        {
-            station.Team = IceCore.Game.PlayerTeam;
-            station.Health = float.MaxValue;   // cut to the team's maximum in the next update
-        }
-        game.WaitFor("VICTORY!", 30);
-        game.Run("wait 1");
     }
 }

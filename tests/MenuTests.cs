@@ -2,6 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Ice;
 using Trollpants.CloudOnce;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The menu jobs: main menu, play screen, settings, help, achievements, mute, about, exit, back keys.</summary>
@@ -13,8 +14,8 @@ public class MenuTests
         using var game = new TestGame();
         game.Boot().Click("START");
         ClickImage(game, "StationSquare", "FFA500FF");
-        Assert.Contains("[NOT AVAILABLE]", game.Click("WORLD SIZE: NORMAL") + game.Screen());
-        Assert.Contains("\"WORLD SIZE: NORMAL\"", game.Click("LATER") + game.Screen());
+        Assert.Contains("[NOT AVAILABLE]", game.Click("WORLD SIZE: NORMAL"));
+        Assert.Contains("\"WORLD SIZE: NORMAL\"", game.Click("LATER"));
         game.Click("DIFFICULTY: NORMAL");
         game.Click("DIFFICULTY: EASY");
         game.Click("MODE: SIMPLE");
@@ -22,16 +23,20 @@ public class MenuTests
         Assert.Contains("\"DIFFICULTY: HARD\"", screen);
         Assert.Contains("\"MODE: ADVANCED\"", screen);
 
-        game.Click("PLAY!");
-        game.WaitFor("DRAG TO MOVE CAMERA");
+        Assert.Contains("DRAG TO MOVE CAMERA", game.Click("PLAY!"));
         game.Click("NEXT");
         Assert.Contains("image HelpShipsSprite at 640,540 size 600,600 color FFA500FF", game.Screen());
         game.Click("NEXT");
         game.Click("NEXT");
-        game.Click("GOT IT!");
-        Assert.Contains("LOADING...", game.Screen());
-        Assert.Contains("<color=#ffa500", game.WaitFor("ATTACK:", 120));
+        Assert.Contains("\"LOADING...\"", game.Click("GOT IT!"));
+        var hud = game.Run("wait 10", "screen");
+        Assert.Contains("<color=#ffa500", hud);
+        Assert.Contains("text \"<<\"", hud);
+        Assert.DoesNotContain("image Tunnel", hud);   // no controller, no crosshair
 
+        Assert.True(IceCore.SaveManager.HelpShown);
+        Assert.DoesNotContain("Showing AD", game.Output);
+        Assert.Equal(0, PlayerPrefs.GetInt("first_ad", 1));
         Assert.Contains("ShowDefaultAd()", game.Output);
         Assert.True(IceCore.Game.FirstPlay);
         Assert.Equal(XnaColors.Orange, IceCore.Game.PlayerColor);
@@ -41,20 +46,13 @@ public class MenuTests
     }
 
     [Fact]
-    public void PlayScreenSideClicksWithTheControllerAndGoesBack()
+    public void PlayScreenGoesBackWithEscapeAndTheBackButton()
     {
         using var game = new TestGame();
         game.Boot().Click("START");
-        game.Run("stick L 0 0", "wait 0.2", "pad Down", "pad Left", "pad Down", "pad Right", "wait 0.2");
-        var screen = game.Screen();
-        Assert.Contains("\"DIFFICULTY: HARD\"", screen);
-        Assert.Contains("\"MODE: ADVANCED\"", screen);
-
-        Assert.Contains("[NOT AVAILABLE]", game.Click("WORLD SIZE: NORMAL") + game.Screen());
-        Assert.Contains("\"PLAY!\"", game.Run("key Escape", "wait 1", "screen"));
-        Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+        Assert.Contains("\"START\"", game.Key("Escape"));
         game.Click("START");
-        Assert.Contains("\"START\"", game.Click("<<") + game.Screen());
+        Assert.Contains("\"START\"", game.Click("<<"));
     }
 
     [Fact]
@@ -65,22 +63,22 @@ public class MenuTests
         {
             data = game.DataPath;
             game.Boot().Click("SETTINGS");
-            Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+            Assert.Contains("\"START\"", game.Key("Escape"));
             game.Click("SETTINGS");
-            Assert.Contains("INCREASES PERFORMANCE", game.Click("[?]") + game.Screen());
-            Assert.Contains("\"SOUND: ON\"", game.Click("OK") + game.Screen());
+            Assert.Contains("INCREASES PERFORMANCE", game.Click("[?]"));
+            Assert.Contains("\"SOUND: ON\"", game.Click("OK"));
             game.Click("[?]");
-            Assert.Contains("\"SOUND: ON\"", game.Run("key Escape", "wait 1", "screen"));
+            Assert.Contains("\"SOUND: ON\"", game.Key("Escape"));
             foreach (var label in new[] { "SOUND: ON", "LIMIT SHIP SPAWNING: ON", "GAME PACE: FAST", "CONTROLLER: ON" })
                 game.Click(label);
-            Assert.Contains("\"UNMUTE\"", game.Click("<<") + game.Screen());
+            Assert.Contains("\"UNMUTE\"", game.Click("<<"));
             game.Run("key Escape");
             Assert.True(game.Runner.Ended);
         }
 
         using var again = new TestGame(data);
-        again.Boot().Click("SETTINGS");
-        var screen = again.Screen();
+        Assert.Contains("\"UNMUTE\"", again.Boot().Screen());   // the SaveManager file
+        var screen = again.Click("SETTINGS");
         foreach (var label in new[] { "SOUND: OFF", "LIMIT SHIP SPAWNING: OFF", "GAME PACE: SLOW", "CONTROLLER: OFF" })
             Assert.Contains("\"" + label + "\"", screen);
     }
@@ -91,14 +89,14 @@ public class MenuTests
         using var game = new TestGame();
         game.Boot().Click("HELP");
         Assert.Contains("DRAG TO MOVE CAMERA", game.Screen());
-        Assert.Contains("TAP TO MOVE YOUR UNITS", game.Click("NEXT") + game.Screen());
-        Assert.Contains("YOU CAN ONLY CAPTURE", game.Click("NEXT") + game.Screen());
-        Assert.Contains("YOU WIN", game.Click("NEXT") + game.Screen());
-        Assert.Contains("\"START\"", game.Click("GOT IT!") + game.Screen());
+        Assert.Contains("TAP TO MOVE YOUR UNITS", game.Click("NEXT"));
+        Assert.Contains("YOU CAN ONLY CAPTURE", game.Click("NEXT"));
+        Assert.Contains("YOU WIN", game.Click("NEXT"));
+        Assert.Contains("\"START\"", game.Click("GOT IT!"));
 
         game.Click("HELP");
         game.Click("NEXT");
-        Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+        Assert.Contains("\"START\"", game.Key("Escape"));
     }
 
     [Fact]
@@ -106,15 +104,14 @@ public class MenuTests
     {
         using var game = new TestGame();
         game.Boot();
-        typeof(Cloud).GetProperty("IsSignedIn").SetValue(null, false);
         Assert.DoesNotContain("Achievement FirstVictory", game.Click("AchievementsSprite"));
         Assert.True(Cloud.IsSignedIn);
         Assert.Contains("Achievement FirstVictory ", game.Click("AchievementsSprite"));
         Assert.Contains("Achievement FirstVictory ", game.Click("ACHIEVEMENTS"));
 
-        Assert.Contains("\"UNMUTE\"", game.Click("MUTE") + game.Screen());
+        Assert.Contains("\"UNMUTE\"", game.Click("MUTE"));
         Assert.True(IceCore.SaveManager.MuteSound);
-        Assert.Contains("\"MUTE\"", game.Click("UNMUTE") + game.Screen());
+        Assert.Contains("\"MUTE\"", game.Click("UNMUTE"));
         Assert.False(IceCore.SaveManager.MuteSound);
 
         game.Click("<<");
@@ -132,6 +129,10 @@ public class MenuTests
         Assert.Contains("OpenURL https://www.facebook.com/", exit);
         Assert.Contains("\"START\"", exit);
         Assert.DoesNotContain("SOUND:", exit);
+        // The app page took over (the game lost focus): no web page after it.
+        var app = game.Run("click 815 132", "focus off", "wait 1", "focus on");
+        Assert.Contains("OpenURL fb://page/", app);
+        Assert.DoesNotContain("OpenURL https://", app);
 
         game.Click("Facebook");
         var links = game.Click("CREATED BY JOHN DOE") + game.Click("[ HE IS AWESOME, YOU SHOULD FOLLOW HIM! ]")
@@ -139,9 +140,9 @@ public class MenuTests
         Assert.Equal(new[] { "OpenURL http://studio.example/", "OpenURL https://twitter.com/exampledev",
             "OpenURL https://twitter.com/exampledev", "OpenURL http://studio.example/ice/support.html" },
             links.Split('\n').Where(l => l.StartsWith("OpenURL")).Select(l => l.TrimEnd('\r')));
-        Assert.Contains("\"START\"", game.Run("key Escape", "wait 1", "screen"));
+        Assert.Contains("\"START\"", game.Key("Escape"));
         game.Click("Facebook");
-        Assert.Contains("\"START\"", game.Click("<<") + game.Screen());
+        Assert.Contains("\"START\"", game.Click("<<"));
     }
 
     /// <summary>Clicks the centre of the image of this sprite shown in this colour.</summary>

@@ -12,26 +12,4 @@ public class StartTests
         Assert.True(game.Runner.Ended);
         Assert.Equal("", game.Run("wait 1", "screen"));
     }
-
-    [Fact]
-    public void ASecondRunReadsBackWhatTheFirstSaved()
-    {
-        string data;
-        using (var first = new TestGame().Boot())
-        {
-            data = first.DataPath;
-            first.Click("MUTE");
-            first.Click("SETTINGS");
-            first.WaitFor("GAME PACE: FAST");
-            first.Click("GAME PACE: FAST");
-            Assert.Contains("\"GAME PACE: SLOW\"", first.Screen());
-        }
-
-        using var second = new TestGame(data).Boot();
-        Assert.Contains("\"UNMUTE\"", second.Screen());   // the SaveManager file
-        second.Click("SETTINGS");
-        var settings = second.WaitFor("GAME PACE");
-        Assert.Contains("\"SOUND: OFF\"", settings);
-        Assert.Contains("\"GAME PACE: SLOW\"", settings);  // PlayerPrefs
-    }
 }

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Ice;
+using Trollpants.CloudOnce;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +30,9 @@ public sealed class TestGame : IDisposable
         SceneBuilder.Build();
         // No ad-weights server in tests unless one asks for it: a local port nobody listens on.
         GameMasterServer.instance.masterServerUrl = "http://127.0.0.1:9/game-masterserver-android.xml";
+        // CloudOnce's state is static and outlives a run here; a new run starts signed out.
+        typeof(Cloud).GetProperty("IsSignedIn").SetValue(null, false);
+        typeof(Cloud).GetField("OnSignedInChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Runner = new ScriptRunner(Console.Out);
     }
 
@@ -51,31 +58,54 @@ public sealed class TestGame : IDisposable
     }
 
     /// <summary>
-    /// Runs half-second waits until the screen shows the text. Loading runs on a thread in real
-    /// time, so the limit is in real seconds.
+    /// Runs half-second waits until the screen shows the text, then half a second more for its
+    /// buttons to be ready; returns that screen.
     /// </summary>
     public string WaitFor(string text, float maxSeconds = 60)
     {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (clock.Elapsed.TotalSeconds < maxSeconds)
-        {
-            var screen = Run("wait 0.5", "screen");
-            if (screen.Contains(text))
-                return screen;
-        }
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < maxSeconds; )
+            if (Run("wait 0.5", "screen").Contains(text))
+                return Run("wait 0.5", "screen");
         throw new Xunit.Sdk.XunitException("never shown: " + text + "\n" + Screen());
     }
 
-    /// <summary>Clicks the centre of the first text line that shows exactly this text.</summary>
+    /// <summary>Clicks the centre of the first text or image shown exactly so; returns the output and the screen after.</summary>
     public string Click(string text)
     {
-        foreach (var line in Screen().Split('\n'))
+        var m = Regex.Match(Screen(), "^(?:text \"" + Regex.Escape(text) + "\"|image " + Regex.Escape(text) + ") at (-?\\d+),(-?\\d+)", RegexOptions.Multiline);
+        if (!m.Success)
+            throw new Xunit.Sdk.XunitException("not on screen: " + text + "\n" + Screen());
+        return Run("click " + m.Groups[1].Value + " " + m.Groups[2].Value, "wait 0.5", "screen");
+    }
+
+    /// <summary>Presses the key; returns the output and the screen after.</summary>
+    public string Key(string name) => Run("key " + name, "wait 0.5", "screen");
+
+    /// <summary>
+    /// Starts a game as PLAY! and RESUME do once their menus are done (the loading screen, then
+    /// the game screen, no ad) and waits for the HUD.
+    /// </summary>
+    public IceGame StartGame(WorldSize size = WorldSize.Tiny, ControlMode mode = ControlMode.Simple, bool loadFromRecent = false)
+    {
+        var game = new IceGame { WorldSize = size, ControlMode = mode, DifficultyMode = DifficultyMode.Normal, PlayerColor = Balance.TeamColors[0], LoadFromRecent = loadFromRecent };
+        IceCore.ScreenManager.ChangeScreen(new ScreenGameLoading { Game = game, Callback = () => IceCore.ScreenManager.ChangeScreen(new ScreenGame()) });
+        WaitFor("ATTACK:");
+        return game;
+    }
+
+    /// <summary>
+    /// Gives every station, at full health, to the player or to an AI team, so that the game's
+    /// own rules declare the victory or the loss; returns that screen.
+    /// </summary>
+    public string EndGame(bool won = true)
+    {
+        var team = won ? IceCore.Game.PlayerTeam : IceCore.Game.Teams.First(t => !t.PlayerControlled && !t.Neutral);
+        foreach (var station in IceCore.Game.Stations)
         {
-            var m = System.Text.RegularExpressions.Regex.Match(line, "^(?:text \"" + System.Text.RegularExpressions.Regex.Escape(text) + "\"|image " + System.Text.RegularExpressions.Regex.Escape(text) + ") at (-?\\d+),(-?\\d+)");
-            if (m.Success)
-                return Run("click " + m.Groups[1].Value + " " + m.Groups[2].Value, "wait 0.5");
+            station.Team = team;
+            station.Health = float.MaxValue;   // cut to the team's maximum in the next update
         }
-        throw new Xunit.Sdk.XunitException("not on screen: " + text + "\n" + Screen());
+        return WaitFor(won ? "VICTORY!" : "GAME OVER");
     }
 
     /// <summary>

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Ice;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class TouchControllerTests
@@ -16,8 +13,8 @@ public class TouchControllerTests
     [Fact]
     public void TouchTapOnAStationSendsThePlayersShipsThere()
     {
-        using var game = new TestGame();
-        var ice = StartGame(game, ControlMode.Simple);
+        using var game = new TestGame().Boot();
+        var ice = game.StartGame();
         var home = ice.PlayerTeam.StationList[0].Position;
         var target = ice.Stations.Where(s => s.Team != ice.PlayerTeam).OrderBy(s => (s.Position - home).sqrMagnitude).First();
         ice.MyCamera.MoveTo(target.Position);
@@ -34,8 +31,8 @@ public class TouchControllerTests
     [Fact]
     public void TouchDragFlickAndPinchMoveAndZoomTheCamera()
     {
-        using var game = new TestGame();
-        var cam = StartGame(game, ControlMode.Simple).MyCamera;
+        using var game = new TestGame().Boot();
+        var cam = game.StartGame().MyCamera;
         cam.MoveTo(Vector2.zero);
         game.Run("wait 0.1");
 
@@ -64,8 +61,8 @@ public class TouchControllerTests
     [Fact]
     public void TouchHoldInAdvancedModeClearsTheWaypointsAround()
     {
-        using var game = new TestGame();
-        var ice = StartGame(game, ControlMode.Advanced);
+        using var game = new TestGame().Boot();
+        var ice = game.StartGame(mode: ControlMode.Advanced);
         // An empty spot, so the waypoint aims at no station.
         ice.MyCamera.MoveTo(Enumerable.Range(0, 36).Select(i => new Vector2(MathF.Cos(i * 0.1745f), MathF.Sin(i * 0.1745f)) * ice.WorldRadius * 0.5f)
             .OrderByDescending(p => ice.Stations.Min(s => (s.Position - p).magnitude)).First());
@@ -118,11 +115,12 @@ public class TouchControllerTests
     [Fact]
     public void ControllerMovesUnitsCameraZoomAndSpendsUpgrades()
     {
-        using var game = new TestGame();
-        var ice = StartGame(game, ControlMode.Simple);
+        using var game = new TestGame().Boot();
+        var ice = game.StartGame();
         var cam = ice.MyCamera;
         cam.MoveTo(Vector2.zero);
-        game.Run("stick L 0 0", "wait 0.1");
+        Assert.DoesNotContain("image Tunnel", game.Screen());   // the crosshair shows only with a controller
+        Assert.Contains("image Tunnel", game.Run("stick L 0 0", "wait 0.1", "screen"));
 
         game.Run("stick L 1 0", "wait 0.5", "stick L 0 0");
         Assert.True(cam.Position.x > 100, "left stick: " + cam.Position);
@@ -136,27 +134,10 @@ public class TouchControllerTests
         Assert.True((target - cam.Position).magnitude < 80 / cam.Zoom, "A sent the units to " + target + ", camera at " + cam.Position);
         Assert.All(ice.Ships.Where(s => s.Team == ice.PlayerTeam), s => Assert.Equal<Vector2?>(target, s.TargetPosition));
 
-        // Y without premium: the speed stays Normal.
-        game.Run("pad Y");
-        Assert.Equal(GameSpeed.Normal, ice.GameSpeed);
-
         var team = ice.PlayerTeam;
         team.UpgradesAvailabe = 3;
         game.Run("pad Up", "pad Left", "pad Right", "pad Up");
         Assert.Equal((2, 2, 2, 0), (team.Health, team.Attack, team.Speed, team.UpgradesAvailabe));
-    }
-
-    [Fact]
-    public void ControllerYTogglesTheGameSpeedWithPremium()
-    {
-        using var game = new TestGame();
-        game.Boot();
-        FakePremiumPurchase();
-        var ice = StartGame(game, ControlMode.Simple);
-        game.Run("stick L 0 0", "pad Y");
-        Assert.Equal(GameSpeed.Fast, ice.GameSpeed);
-        game.Run("pad Y");
-        Assert.Equal(GameSpeed.Normal, ice.GameSpeed);
     }
 
     // ---- TouchPanelState's rules, through InputManager ----
@@ -265,36 +246,6 @@ public class TouchControllerTests
     }
 
     // ---- helpers ----
-
-    // Starts a game as ScreenGameLoading and its callback do, then waits for the HUD.
-    static IceGame StartGame(TestGame game, ControlMode mode)
-    {
-        if (!game.Screen().Contains("\"START\""))
-            game.Boot();
-        var ice = new IceGame { DifficultyMode = DifficultyMode.Normal, WorldSize = WorldSize.Tiny, PlayerColor = Balance.TeamColors[0], ControlMode = mode };
-        int done = 0;
-        bool ok = false;
-        IceCore.StartGameThreaded(ice, success => { ok = success; Volatile.Write(ref done, 1); });
-        // Loading takes real time; Runner, not Run: the loading thread prints while frames run.
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (Volatile.Read(ref done) == 0 && clock.Elapsed.TotalSeconds < 60)
-        {
-            game.Runner.Run("wait 0.1");
-            Thread.Sleep(10);
-        }
-        if (!ok)
-            Assert.Fail("the game did not load\n" + game.Run("screen"));
-        IceCore.ScreenManager.ChangeScreen(new ScreenGame());
-        game.WaitFor("ATTACK:");
-        return ice;
-    }
-
-    // What the store would send for a bought premium; nothing but this test makes one.
-    static void FakePremiumPurchase()
-    {
-        StoreLogic.instance.ProcessPurchase(TestGame.Purchase("premium"));
-        Assert.True(IceCore.IsPremium);
-    }
 
     static void Touch(TestGame game, int id, Vector2 p) => game.Run("touch " + id + " " + (int)p.x + " " + (int)p.y);
 

@@ -25,6 +25,17 @@ public class GameRuleTests
     }
 
     [Fact]
+    public void AITeamsLeftAloneTakeStations()
+    {
+        using var game = new TestGame().Boot();
+        game.StartGame();
+        var ai = IceCore.Game.Teams.Where(t => !t.PlayerControlled && !t.Neutral).ToList();
+        int start = ai.Sum(t => t.StationList.Count);
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); ai.Sum(t => t.StationList.Count) <= start; game.Run("wait 1"))
+            Assert.True(clock.Elapsed.TotalSeconds < 120, "the AI teams still hold " + start + " stations");
+    }
+
+    [Fact]
     public void NeutralShipsHitBigTeamsHarderAndOneStationAIsHitNeutralsHarder()
     {
         using var game = new TestGame().Boot();

@@ -1,10 +1,12 @@
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Ice;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The in-game screens: loading, ad, the game with its HUD, pause, saved game, victory, game over
+/// The in-game screens: loading and its error, ad, the game with its HUD, pause, saved game, victory, game over
 /// and rating.
 /// </summary>
 public class GameScreenTests
@@ -85,6 +87,33 @@ public class GameScreenTests
         Assert.Contains("\"VICTORY!\"", screen);
         Assert.DoesNotContain("\"RESUME\"", screen);
         Assert.False(IceCore.SaveManager.HasRecentGame());
+    }
+
+    [Fact]
+    public void AHudPlusSpendsAnUpgradeOnItsSkillOnlyWhileOneIsLeft()
+    {
+        using var game = new TestGame().Boot();
+        var team = game.StartGame().PlayerTeam;
+        team.UpgradesAvailabe = 1;
+        var plus = Regex.Match(game.Run("wait 0.5", "screen"), "image Plus at (\\d+),(\\d+)");
+        Assert.Contains("ATTACK: <color=#ffa500FF>2</color>", game.Click("Plus"));
+        Assert.Equal((2, 0), (team.Attack, team.UpgradesAvailabe));
+        game.Run("click " + plus.Groups[1] + " " + plus.Groups[2], "wait 0.5");
+        Assert.Equal((2, 1, 1, 0), (team.Attack, team.Health, team.Speed, team.UpgradesAvailabe));
+    }
+
+    [Fact]
+    public void AnUnreadableSavedGameShowsTheLoadingErrorAndNoGame()
+    {
+        using var game = new TestGame().Boot();
+        game.StartGame();
+        game.Run("key Escape", "wait 2");   // the pause screen saves the game after a second
+        game.Click("EXIT");
+        var save = Path.Combine(game.DataPath, "recent_game.savedata");
+        File.WriteAllBytes(save, File.ReadAllBytes(save)[..200]);
+        game.Click("START");
+        game.Click("RESUME");
+        Assert.DoesNotContain("ATTACK:", game.WaitFor("COULD NOT LOAD GAME =[", 10));
     }
 
     [Fact]

@@ -113,6 +113,31 @@ public class GameRuleTests
     }
 
     [Fact]
+    public void SectorGridKeepsCellsOfNeighbouringRowsApart()
+    {
+        var sectors = new SectorManager();
+        sectors.Initialize();
+        Assert.NotSame(sectors.GetSector(new Vector2(3216, 16)), sectors.GetSector(new Vector2(-880, 48)));
+        Assert.NotSame(sectors.GetSector(100, 0), sectors.GetSector(-28, 1));
+    }
+
+    [Fact]
+    public void ALaserAtAShipWithinFiftyUnitsNeverPointsAway()
+    {
+        using var game = new TestGame().Boot();
+        game.StartGame();
+        var ship = IceCore.Game.Ships.First(s => s.Team.PlayerControlled);
+        var enemy = IceCore.Game.Ships.First(s => s.Team != ship.Team);
+        enemy.Position = ship.Position + new Vector2(30, 0);
+        ship.EnemyTarget = enemy;
+        ShipObject.VisibleLasers = 0;
+
+        ship.ShipObject.UpdateUnity();
+
+        Assert.True(ship.ShipObject.laserMeshFilter.mesh.vertices[2].x >= 0, "the beam points away from the enemy");
+    }
+
+    [Fact]
     public void WScrollsTheViewUpAndSDown()
     {
         using var game = new TestGame().Boot();

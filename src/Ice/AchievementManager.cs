@@ -69,7 +69,7 @@ namespace Ice
 							// that does not go through is sent again on a later tick.
 							el.Data.Progress = curr;
 
-							if (curr > 1000)
+							if (curr >= 1000)
 								el.Data.Unlocked = true;
 						}
 					}
@@ -93,7 +93,7 @@ namespace Ice
 						{
 							el.Data.Progress = curr;
 
-							if (curr > 1000)
+							if (curr >= 1000)
 								el.Data.Unlocked = true;
 						}
 					}
@@ -117,7 +117,7 @@ namespace Ice
 						{
 							el.Data.Progress = curr;
 
-							if (curr > 1000)
+							if (curr >= 1000)
 								el.Data.Unlocked = true;
 						}
 					}
@@ -141,7 +141,7 @@ namespace Ice
 						{
 							el.Data.Progress = curr;
 
-							if (curr > 1000)
+							if (curr >= 1000)
 								el.Data.Unlocked = true;
 						}
 					}

@@ -109,6 +109,7 @@ namespace Ice
             SpeedCurveSlow.Keys.Add(new CurveKey(10, 200));
 
             AttackCurve.ComputeTangents(Ice.CurveTangent.Linear);
+            AttackCurveSlow.ComputeTangents(Ice.CurveTangent.Linear);
             HealthCurve.ComputeTangents(Ice.CurveTangent.Linear);
             SpeedCurve.ComputeTangents(Ice.CurveTangent.Linear);
             SpeedCurveSlow.ComputeTangents(Ice.CurveTangent.Linear);

@@ -128,7 +128,7 @@ namespace Ice
                 TouchWavePool.instance.FreeToPool(unityObject);
             }
 
-            if (this.Team.PlayerControlled)
+            if (this.Team.PlayerControlled && !Remove)
                 UpdateUnity();
         }
 

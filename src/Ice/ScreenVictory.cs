@@ -140,7 +140,7 @@ namespace Ice
 
             stat1 = new Button
             {
-                Text = "TIME: " + string.Format("@{0:00}:{1:00}:{2:00}", ts.Hours, ts.Minutes, ts.Seconds),
+                Text = "TIME: " + string.Format("{0:00}:{1:00}:{2:00}", ts.Hours, ts.Minutes, ts.Seconds),
                 Position = IceCore.Resolution.Size.Part(.5f, .4f),
                 Font = "fonts/quadfont",
                 Size = 60,

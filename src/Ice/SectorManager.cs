@@ -55,9 +55,9 @@ namespace Ice
             int x = ((int)pos.x) >> 5;
             int y = ((int)pos.y) >> 5;
 
-            // Cells are offset by 128 with a row width of 128, so cell (0,0) is index 16512. Null
+            // Cells are offset by 128 with a row width of 256, so cell (0,0) is index 32896. Null
             // is returned outside the array, and callers must check for it.
-            int idx = (x + 128) + ((y + 128) << 7);
+            int idx = (x + 128) + ((y + 128) << 8);
             if (idx < 0 || idx >= sectors.Length)
             {
                 return null;
@@ -67,7 +67,7 @@ namespace Ice
 
         public FastList<Ship> GetSector(int x, int y)
         {
-            int idx = x + 128 + (y + 128) * 128;
+            int idx = x + 128 + (y + 128) * 256;
             if (idx < 0 || idx >= sectors.Length)
             {
                 return null;

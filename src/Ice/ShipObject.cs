@@ -137,9 +137,9 @@ namespace Ice {
             Vector2 perp = new Vector2(-prac.y, prac.x) * 4;
 
             if (this.Ship.EnemyTarget.Type == EntityType.Ship) {
-                // Against ships the beam stops 50 units short. Against stations it runs the full
-                // length.
-                d -= 50;
+                // Against ships the beam stops 50 units short, so none is left within 50 units.
+                // Against stations it runs the full length.
+                d = Math.Max(d - 50, 0);
                 dif = prac = prac * d;
             }
 

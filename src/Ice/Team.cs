@@ -168,7 +168,8 @@ namespace Ice {
         }
 
         public void PostUpdate() {
-            AverageShipPosition /= AverageShipPositionCount;
+            if (AverageShipPositionCount > 0)
+                AverageShipPosition /= AverageShipPositionCount;
         }
 
         public float GetNextUpgradePercentage() {

@@ -62,8 +62,7 @@ namespace Ice
 				{
 					using (var r = File.OpenRead(GetFilePath(saveFilenameV2)))
 					{
-						var manager = (SaveManager)serializer.Deserialize(r);
-						return manager;
+						return (SaveManager)serializer.Deserialize(r);
 					}
 				}
 			}
@@ -125,8 +124,7 @@ namespace Ice
 					{
 						using (var r = File.OpenRead(GetFilePath(recentGameFilename)))
 						{
-							var save = (GameSave)GameSave.Serializer.Deserialize(r);
-							return save;
+							return (GameSave)GameSave.Serializer.Deserialize(r);
 						}
 					}
 					else

@@ -60,9 +60,9 @@ namespace Ice
             };
             next.Clicked += () =>
             {
-                var next2 = new ScreenHelp2();
-                next2.HelpData = HelpData;
-                IceCore.ScreenManager.ChangeScreen(next2);
+                var nextScreen = new ScreenHelp2();
+                nextScreen.HelpData = HelpData;
+                IceCore.ScreenManager.ChangeScreen(nextScreen);
             };
 
             AddElement(text1);

@@ -26,7 +26,7 @@ namespace Ice
                 Color = HelpData.TeamColor
             };
 
-            var textOr = new Button
+            var text2 = new Button
             {
                 Text = "LEFT CLICK ON TARGET",
                 Position = IceCore.Resolution.Size.Part(0.5f, 0.65f),
@@ -45,15 +45,15 @@ namespace Ice
             };
             next.Clicked += () =>
             {
-                var next2 = new ScreenHelp3();
-                next2.HelpData = HelpData;
-                IceCore.ScreenManager.ChangeScreen(next2);
+                var nextScreen = new ScreenHelp3();
+                nextScreen.HelpData = HelpData;
+                IceCore.ScreenManager.ChangeScreen(nextScreen);
             };
 
             AddElement(text1);
             AddElement(next);
             AddElement(image);
-            AddElement(textOr);
+            AddElement(text2);
 
             base.Initialize();
         }

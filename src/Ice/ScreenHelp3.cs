@@ -87,9 +87,9 @@ namespace Ice
             };
             next.Clicked += () =>
             {
-                var next2 = new ScreenHelp4();
-                next2.HelpData = HelpData;
-                IceCore.ScreenManager.ChangeScreen(next2);
+                var nextScreen = new ScreenHelp4();
+                nextScreen.HelpData = HelpData;
+                IceCore.ScreenManager.ChangeScreen(nextScreen);
             };
 
             AddElement(text1);

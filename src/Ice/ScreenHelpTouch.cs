@@ -6,7 +6,7 @@ namespace Ice
     {
         private Button next;
         private Button text1;
-        private Button or;
+        private Button textAnd;
         private Button text3;
 
         public ScreenHelpData HelpData { get; set; }
@@ -22,7 +22,7 @@ namespace Ice
                 Color = XnaColors.Orange,
             };
 
-            or = new Button
+            textAnd = new Button
             {
                 Text = "AND",
                 Position = IceCore.Resolution.Size.Part(0.5f, 0.45f),
@@ -61,7 +61,7 @@ namespace Ice
                 Color = XnaColors.Orange,
             };
 
-            or = new Button
+            textAnd = new Button
             {
                 Text = "AND",
                 Position = IceCore.Resolution.Size.Part(0.5f, 0.45f),
@@ -102,13 +102,13 @@ namespace Ice
 
             next.Clicked += () =>
             {
-                var next2 = new ScreenHelpTouch2();
-                next2.HelpData = HelpData;
-                IceCore.ScreenManager.ChangeScreen(next2);
+                var nextScreen = new ScreenHelpTouch2();
+                nextScreen.HelpData = HelpData;
+                IceCore.ScreenManager.ChangeScreen(nextScreen);
             };
 
             AddElement(text1);
-            AddElement(or);
+            AddElement(textAnd);
             AddElement(text3);
             AddElement(next);
 
@@ -135,14 +135,14 @@ namespace Ice
     public class ScreenHelpTouch2 : Screen
     {
         private Button next;
-        private ButtonImage text1;
+        private ButtonImage image;
         private Button text3;
 
         public ScreenHelpData HelpData { get; set; }
 
         private void InitializeTiny()
         {
-            text1 = new ButtonImage
+            image = new ButtonImage
             {
                 Texture = SpriteImageProvider.instance.HelpShipsSprite,
                 Position = IceCore.Resolution.Size.Part(0.5f, 0.25f),
@@ -171,7 +171,7 @@ namespace Ice
 
         private void InitializeTablet()
         {
-            text1 = new ButtonImage
+            image = new ButtonImage
             {
                 Texture = SpriteImageProvider.instance.HelpShipsSprite,
                 Position = IceCore.Resolution.Size.Part(0.5f, 0.35f),
@@ -211,12 +211,12 @@ namespace Ice
 
             next.Clicked += () =>
             {
-                var next2 = new ScreenHelpTouch3();
-                next2.HelpData = HelpData;
-                IceCore.ScreenManager.ChangeScreen(next2);
+                var nextScreen = new ScreenHelpTouch3();
+                nextScreen.HelpData = HelpData;
+                IceCore.ScreenManager.ChangeScreen(nextScreen);
             };
 
-            AddElement(text1);
+            AddElement(image);
             AddElement(text3);
             AddElement(next);
 

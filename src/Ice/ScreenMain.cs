@@ -262,13 +262,13 @@ namespace Ice
 				InitializeNormal ();
 			}
 
-			start.Clicked += Awesome_Button_OnStart;
-			help.Clicked += Awesome_Button_OnHelp;
-			achievements.Clicked += Awesome_Button_OnAchievements;
-			achievementsLabel.Clicked += Awesome_Button_OnAchievementsClick;
-			facebookButton.Clicked += Awesome_Button_OnFacebook;
-			exit.Clicked += Awesome_Button_OnExit;
-			mute.Clicked += Awesome_Button_OnMute;
+			start.Clicked += OnStart;
+			help.Clicked += OnHelp;
+			achievements.Clicked += OnAchievements;
+			achievementsLabel.Clicked += OnAchievementsClick;
+			facebookButton.Clicked += OnFacebook;
+			exit.Clicked += OnExit;
+			mute.Clicked += OnMute;
 
 			AddElement (logo);
 			AddElement (start);
@@ -281,7 +281,7 @@ namespace Ice
 
 			RegisterButton (start);
 			if (settings != null) {
-				settings.Clicked += Awesome_Button_OnSettings;
+				settings.Clicked += OnSettings;
 				AddElement (settings);
 				RegisterButton (settings);
 			}
@@ -293,7 +293,7 @@ namespace Ice
 			RegisterButton (mute);
 
 			if (back != null) {
-				back.Clicked += Awesome_Button_OnBack;
+				back.Clicked += OnBack;
 				AddElement (back);
 			}
 
@@ -315,17 +315,17 @@ namespace Ice
 
 	public partial class ScreenMain
 	{
-		void Awesome_Button_OnFacebook ()
+		void OnFacebook ()
 		{
 			IceCore.ScreenManager.ChangeScreen(new ScreenAbout());
 		}
 
-		void Awesome_Button_OnSettings ()
+		void OnSettings ()
 		{
 			IceCore.ScreenManager.PushScreen(new ScreenSettings());
 		}
 
-		void Awesome_Button_OnStart ()
+		void OnStart ()
 		{
 			if (IceCore.SaveManager.HasRecentGame ()) {
 				IceCore.ScreenManager.ChangeScreen (new ScreenRecentGame ());
@@ -334,7 +334,7 @@ namespace Ice
 			}
 		}
 
-		void Awesome_Button_OnAchievements()
+		void OnAchievements()
 		{
 			if (!Cloud.IsSignedIn && !ignoreAchievementsSignIn) {
 				ignoreAchievementsSignIn = true;
@@ -344,7 +344,7 @@ namespace Ice
 			}
 		}
 
-		void Awesome_Button_OnAchievementsClick(){
+		void OnAchievementsClick(){
 			if (!Cloud.IsSignedIn) {
 				Cloud.SignIn (true, null);
 			} else {
@@ -352,7 +352,7 @@ namespace Ice
 			}
 		}
 
-		void Awesome_Button_OnHelp()
+		void OnHelp()
 		{
 			var helpData = new ScreenHelpData {
 				TeamColor = XnaColors.YellowGreen,
@@ -382,18 +382,18 @@ namespace Ice
 			IceCore.ScreenManager.ChangeScreen(screen);
 		}
 
-		void Awesome_Button_OnBack ()
+		void OnBack ()
 		{
 			OnBackKey ();
 		}
 
-		void Awesome_Button_OnMute ()
+		void OnMute ()
 		{
 			IceCore.SaveManager.MuteSound ^= true;
 			mute.Text = !IceCore.SaveManager.MuteSound ? "MUTE" : "UNMUTE";
 		}
 
-		void Awesome_Button_OnExit ()
+		void OnExit ()
 		{
 			FacebookOpener.instance.OpenFacebookPage();
 		}

@@ -14,7 +14,7 @@ namespace Ice
         private Button settings;
         private Button mute;
 
-        private float saveEleapsed = 0;
+        private float saveElapsed = 0;
         private bool gameSaved = false;
 
         private void InitializeTiny()
@@ -154,9 +154,9 @@ namespace Ice
 
         public override void Update(float dt)
         {
-            saveEleapsed += dt;
+            saveElapsed += dt;
 
-            if (saveEleapsed > 1 && !gameSaved)
+            if (saveElapsed > 1 && !gameSaved)
             {
                 gameSaved = true;
                 IceCore.Game.SaveGameToRecent();

@@ -30,7 +30,6 @@ class InterfaceControllerCrosshair : ScreenElement
 
     public override void Initialize()
     {
-        float size = 20 * IceCore.Resolution.Scale;
         float unsizedSize = 20;
         float tunnelDist = 40 * IceCore.Resolution.Scale;
 
@@ -97,7 +96,7 @@ class InterfaceControllerCrosshair : ScreenElement
 
     private void SetContentSizeFitter(MonoBehaviour obj, SizeMeasurment measurment)
     {
-        var contentSizeFitter = obj.GetComponent<AspectRatioFitter>();
+        var aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
         var sprite = obj.GetComponent<Image>().sprite;
 
         // Get size of actual sprite
@@ -107,16 +106,16 @@ class InterfaceControllerCrosshair : ScreenElement
         float spriteAspectRatio = spriteSize.x / spriteSize.y;
 
         // Set aspect ratio, and mode to width controls height
-        contentSizeFitter.aspectRatio = spriteAspectRatio;
+        aspectRatioFitter.aspectRatio = spriteAspectRatio;
 
         // Set height to auto size
         if (measurment == SizeMeasurment.Vertical)
         {
-            contentSizeFitter.aspectMode = AspectRatioFitter.AspectMode.WidthControlsHeight;
+            aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.WidthControlsHeight;
         }
         else
         {
-            contentSizeFitter.aspectMode = AspectRatioFitter.AspectMode.HeightControlsWidth;
+            aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.HeightControlsWidth;
         }
     }
 

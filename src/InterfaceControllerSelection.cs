@@ -57,7 +57,7 @@ public class InterfaceControllerSelection : ScreenElement
 
     private void SetContentSizeFitter(MonoBehaviour obj)
     {
-        var contentSizeFitter = obj.GetComponent<AspectRatioFitter>();
+        var aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
         var sprite = obj.GetComponent<Image>().sprite;
 
         // Get size of actual sprite
@@ -67,16 +67,16 @@ public class InterfaceControllerSelection : ScreenElement
         float spriteAspectRatio = spriteSize.x / spriteSize.y;
 
         // Set aspect ratio, and mode to width controls height
-        contentSizeFitter.aspectRatio = spriteAspectRatio;
+        aspectRatioFitter.aspectRatio = spriteAspectRatio;
 
         // Set height to auto size
         if(SizeMeasurment.Vertical == SizeMeasurment.Vertical)
         {
-            contentSizeFitter.aspectMode = AspectRatioFitter.AspectMode.WidthControlsHeight;
+            aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.WidthControlsHeight;
         }
         else
         {
-            contentSizeFitter.aspectMode = AspectRatioFitter.AspectMode.HeightControlsWidth;
+            aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.HeightControlsWidth;
         }
     }
 
@@ -138,7 +138,7 @@ public class InterfaceControllerSelection : ScreenElement
     private Vector2 GetShadowOffset()
     {
         float scale = Scale;
-        var height = new Vector2(leftMarker.rectTransform.rect.width, leftMarker.rectTransform.rect.height).y;
+        var height = leftMarker.rectTransform.rect.height;
         float scaleH = (height * scale) / 100.0f;
         return new Vector2(0, 6) * IceCore.Resolution.Scale * scaleH;
     }

@@ -17,14 +17,14 @@ public class PrecomputedCurve
 
         for (int i = 0; i < steps; i++)
         {
-            PrecomputedValues[i] = curve.Evaluate((float)i / (float)steps * curveEndPos);
+            PrecomputedValues[i] = curve.Evaluate((float)i / steps * curveEndPos);
         }
     }
 
     public float Evaluate(float pos)
     {
-        float position01 = pos / curveEndPos * ((float)steps);
-        int i = Mathf.FloorToInt(position01);
+        float stepPosition = pos / curveEndPos * steps;
+        int i = Mathf.FloorToInt(stepPosition);
 
         if (i < 0)
             i = 0;

@@ -61,7 +61,7 @@ public class TouchCamera : MonoBehaviour {
 					deltaMoveExceeded = true;
 					// Movement held back in the dead zone is applied at once, so that part of the
 					// drag is kept.
-					transform.position += transform.TransformDirection((Vector2)deltaMove);
+					transform.position += transform.TransformDirection(deltaMove);
 				}
 			}
 		}
@@ -87,9 +87,9 @@ public class TouchCamera : MonoBehaviour {
 				transform.position += transform.TransformDirection((Vector2) ((oldTouchPositions[0] + oldTouchPositions[1] - screen) * GetComponent<Camera>().orthographicSize / screen.y));
 				// Cross product over both lengths is the sine of the turn; the clamp keeps
 				// rounding inside Asin's range, and the divisor converts radians to degrees.
-				transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * touchVector.x - oldTouchVector.x * touchVector.y) / oldTouchDistance / touchDistance, -1f, 1f)) / 0.0174532924f));
+				transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * touchVector.x - oldTouchVector.x * touchVector.y) / oldTouchDistance / touchDistance, -1f, 1f)) / Mathf.Deg2Rad));
 				GetComponent<Camera>().orthographicSize *= oldTouchDistance / touchDistance;
-				transform.position -= transform.TransformDirection((Vector2) ((touchPositions[0] + touchPositions[1] - screen) * GetComponent<Camera>().orthographicSize / screen.y));
+				transform.position -= transform.TransformDirection((touchPositions[0] + touchPositions[1] - screen) * GetComponent<Camera>().orthographicSize / screen.y);
 				
 				oldTouchPositions[0] = touchPositions[0];
 				oldTouchPositions[1] = touchPositions[1];

@@ -14,7 +14,7 @@ public class TouchWavePool : MonoBehaviour
 	public SpriteRenderer touchWavePrefab;
 	public MoveTargetObject moveTargetPrefab;
 
-    private Queue<SpriteRenderer> poolQueue = new Queue<SpriteRenderer>();
+    private Queue<SpriteRenderer> touchWavePool = new Queue<SpriteRenderer>();
 	private Queue<MoveTargetObject> moveTargetPool = new Queue<MoveTargetObject>();
 
 	List<GameObject> listOfAll = new List<GameObject>(1000); 
@@ -29,7 +29,7 @@ public class TouchWavePool : MonoBehaviour
 		// Destroys earlier instances first, so calling CreatePool again replaces the old pool.
 		DestroyEverything();
 
-		poolQueue.Clear();
+		touchWavePool.Clear();
 		moveTargetPool.Clear();
 
 		for(int i = 0; i < 10; ++i)
@@ -37,7 +37,7 @@ public class TouchWavePool : MonoBehaviour
 			SpriteRenderer p = Object.Instantiate(touchWavePrefab);
 			listOfAll.Add(p.gameObject);
 			p.gameObject.SetActive(false);
-			poolQueue.Enqueue(p);
+			touchWavePool.Enqueue(p);
 		}
 
 		for(int i = 0; i < 30; ++i)
@@ -52,7 +52,7 @@ public class TouchWavePool : MonoBehaviour
 
 	public void DestroyEverything()
 	{
-		poolQueue.Clear();
+		touchWavePool.Clear();
 		moveTargetPool.Clear();
 
 		for(int i = 0; i < listOfAll.Count; ++i)
@@ -68,8 +68,8 @@ public class TouchWavePool : MonoBehaviour
 	/// </summary>
 	public SpriteRenderer GetFromPool()
 	{
-		if(poolQueue.Count > 0)
-			return poolQueue.Dequeue();
+		if(touchWavePool.Count > 0)
+			return touchWavePool.Dequeue();
 		
 		SpriteRenderer p = Object.Instantiate(touchWavePrefab);
 		listOfAll.Add(p.gameObject);
@@ -92,11 +92,11 @@ public class TouchWavePool : MonoBehaviour
 	public void FreeToPool(SpriteRenderer wave)
 	{
 		wave.gameObject.SetActive(false);
-		poolQueue.Enqueue(wave);
+		touchWavePool.Enqueue(wave);
 	}
-	public void FreeToPool(MoveTargetObject obj)
+	public void FreeToPool(MoveTargetObject moveTarget)
 	{
-		obj.gameObject.SetActive(false);
-		moveTargetPool.Enqueue(obj);
+		moveTarget.gameObject.SetActive(false);
+		moveTargetPool.Enqueue(moveTarget);
 	}
 }

@@ -37,18 +37,18 @@ namespace Ice
 
         public override void LoadSave(TeamControllerSave save)
         {
-            TeamControllerNeutralSave save0 = (TeamControllerNeutralSave)save;
-            this.ID = save0.ID;
-            this.Remove = save0.Remove;
-            this.lastSpotted = save0.LastSpotted;
-            this.moveElapsed = save0.MoveElapsed;
+            TeamControllerNeutralSave saveNeutral = (TeamControllerNeutralSave)save;
+            this.ID = saveNeutral.ID;
+            this.Remove = saveNeutral.Remove;
+            this.lastSpotted = saveNeutral.LastSpotted;
+            this.moveElapsed = saveNeutral.MoveElapsed;
         }
 
         public override void LoadSaveLate(TeamControllerSave save, GameSaveProvider provider)
         {
-            TeamControllerNeutralSave save0 = (TeamControllerNeutralSave)save;
+            TeamControllerNeutralSave saveNeutral = (TeamControllerNeutralSave)save;
             // provider.Teams must already hold TeamID by this late pass.
-            Team = provider.Teams[save0.TeamID];
+            Team = provider.Teams[saveNeutral.TeamID];
         }
 
         /// <summary>
@@ -92,17 +92,17 @@ namespace Ice
 
         private void UpdateClosest(float dt)
         {
-            Ship e = station.ClosestEnemy;
+            Ship enemy = station.ClosestEnemy;
             // Neutral ships are ignored. Only an enemy within range of the station resets the
             // timer, but closestEnemy is kept after it leaves range until the 5 seconds pass.
-            if (e != null && e.Team.Neutral == false)
+            if (enemy != null && enemy.Team.Neutral == false)
             {
-                Vector2 pos = e.Position - station.Position;
-                float distSq = pos.sqrMagnitude;
+                Vector2 offset = enemy.Position - station.Position;
+                float distSq = offset.sqrMagnitude;
                 if (distSq < maxDistanceSquared)
                 {
                     lastSpotted = 0f;
-                    closestEnemy = e;
+                    closestEnemy = enemy;
                 }
             }
         }

@@ -33,20 +33,20 @@ namespace Ice
 
 		/// <summary>
 		/// The instance is made on the main thread. WaitOne blocks the caller until that has run,
-		/// so obj is set before it is returned.
+		/// so lineObject is set before it is returned.
 		/// </summary>
-		public TunnelLineObject GetTunnelLineMeshFilter()
+		public TunnelLineObject GetTunnelLineObject()
 		{
-			TunnelLineObject obj = null;
+			TunnelLineObject lineObject = null;
 			MainThreadDispatcher.instance.RunOnMainThread(()=>
 			{
 				{
-					obj = Object.Instantiate(TunnelLinePrefab);
-					listOfAll.Add(obj.gameObject);
+					lineObject = Object.Instantiate(TunnelLinePrefab);
+					listOfAll.Add(lineObject.gameObject);
 				}
 			}).WaitOne();
 
-			return obj;
+			return lineObject;
 		}
 
 		/// <summary>
@@ -61,9 +61,9 @@ namespace Ice
 			listOfAll.Clear();
 		}
 
-		public void Put(TunnelRendererDot el)
+		public void Put(TunnelRendererDot dot)
 		{
-			pool.Push(el);
+			pool.Push(dot);
 		}
 	}
 }

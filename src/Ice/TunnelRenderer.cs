@@ -14,14 +14,14 @@ namespace Ice
 
 		PrecomputedCurve precomputedCurve;
 		FastList<TunnelRendererDot> dots = new FastList<TunnelRendererDot>(50);
-		Tunnel tunel;
+		Tunnel tunnel;
 
 		Vector2 direction;
 		float angle;
 
-		public TunnelRenderer(Tunnel tunel)
+		public TunnelRenderer(Tunnel tunnel)
 		{
-			this.tunel = tunel;
+			this.tunnel = tunnel;
 
 			// Twenty random keys spaced 0.8 apart, with values 0.8 to 1.5, oscillating past the
 			// last key. They are sampled into the values read as Scale.
@@ -39,15 +39,14 @@ namespace Ice
 
 		public void LateInitialize()
 		{
-			var diff = tunel.StationIn.Position - tunel.StationOut.Position;
-			float length = diff.magnitude;
+			var diff = tunnel.StationIn.Position - tunnel.StationOut.Position;
 
 			// Prepare dots data
 			direction = diff;
 			direction.Normalize();
 			angle = direction.AngleSlow();
 
-			tunnelLineObject = TunnelDotPool.Instance.GetTunnelLineMeshFilter();
+			tunnelLineObject = TunnelDotPool.Instance.GetTunnelLineObject();
 			tunnelMeshFilter = tunnelLineObject.TunnelLineMeshFilter;
 			tunnelShadowMeshFilter = tunnelLineObject.TunnelLineShadowMeshFilter;
 
@@ -81,11 +80,11 @@ namespace Ice
 				elapsedFloorInt = 99;
 
 			Scale = precomputedCurve.PrecomputedValues[elapsedFloorInt];
-			Color = tunel.StationOut.Team.Color;
+			Color = tunnel.StationOut.Team.Color;
 
 			// Multiplying a Color scales alpha too, so non-player tunnels are both darker and more
 			// see-through.
-			if(!tunel.StationOut.Team.PlayerControlled)
+			if(!tunnel.StationOut.Team.PlayerControlled)
 				Color *= 0.5f;
 
 			UpdateUnity();
@@ -107,18 +106,18 @@ namespace Ice
 		Vector3[] vertices = new Vector3[8];
 		Vector2[] uvs = new Vector2[8];
 		Color32[] colors = new Color32[8];
-		Color32[] colors2 = new Color32[8];
+		Color32[] shadowColors = new Color32[8];
 
 		Vector2 diff;
 		float length;
 		Vector2 diffNormal;
-		float part1;
-		float part2;
+		float fadeInEnd;
+		float fadeOutStart;
 
 		void InitUnity()
 		{
-			Vector2 start = tunel.StationOut.Position;
-			Vector2 end = tunel.StationIn.Position;
+			Vector2 start = tunnel.StationOut.Position;
+			Vector2 end = tunnel.StationIn.Position;
 
 			diff = end - start;
 			length = diff.magnitude;
@@ -138,15 +137,15 @@ namespace Ice
 			Vector2 n = diffNormal;
 			// The fade spans 90 units at each end, clamped to 5–30% and 70–95% of the strip. At
 			// length 600 this gives 0.15 and 0.85. At length 200 it gives 0.3 and 0.7.
-			part1 = Mathf.Clamp(90/length, 0.05f, 0.3f);
-			part2 = Mathf.Clamp(1-90/length, 0.7f, 0.95f);
+			fadeInEnd = Mathf.Clamp(90/length, 0.05f, 0.3f);
+			fadeOutStart = Mathf.Clamp(1-90/length, 0.7f, 0.95f);
 
 			vertices[0] = n;
 			vertices[1] = -n;
-			vertices[2] = diff*part1 + n;
-			vertices[3] = diff*part1 - n;
-			vertices[4] = diff*part2 + n;
-			vertices[5] = diff*part2 - n;
+			vertices[2] = diff*fadeInEnd + n;
+			vertices[3] = diff*fadeInEnd - n;
+			vertices[4] = diff*fadeOutStart + n;
+			vertices[5] = diff*fadeOutStart - n;
 			vertices[6] = diff + n;
 			vertices[7] = diff - n;
 
@@ -155,8 +154,8 @@ namespace Ice
 			// The texture repeats every 230 units along the strip. A 460-long strip shows it
 			// twice.
 			float ulen = length/230 + uvOffset;
-			float u0 = length/230*part1 + uvOffset;
-			float u1 = length/230*part2 + uvOffset;
+			float u0 = length/230*fadeInEnd + uvOffset;
+			float u1 = length/230*fadeOutStart + uvOffset;
 			uvs[2] = new Vector2(0, u0);
 			uvs[3] = new Vector2(1, u0);
 			uvs[4] = new Vector2(0, u1);
@@ -179,41 +178,41 @@ namespace Ice
 
 
 			for(int i = 0; i < 8; ++i)
-				colors2[i] = (Color32)(Color.MultiplyAlpha(transparency).MultiplyAlpha(0.4f) * colorMultipliers[i]);
+				shadowColors[i] = (Color32)(Color.MultiplyAlpha(transparency).MultiplyAlpha(0.4f) * colorMultipliers[i]);
 
-			Mesh mesh2 = tunnelShadowMeshFilter.mesh;
-			mesh2.Clear();
-			mesh2.vertices = vertices;
-			mesh2.triangles = triangles;
-			mesh2.uv = uvs;
-			mesh2.colors32 = colors2;
-			mesh2.bounds = new Bounds(Vector3.zero, new Vector3(2*length, 2*length, 0));
+			Mesh shadowMesh = tunnelShadowMeshFilter.mesh;
+			shadowMesh.Clear();
+			shadowMesh.vertices = vertices;
+			shadowMesh.triangles = triangles;
+			shadowMesh.uv = uvs;
+			shadowMesh.colors32 = shadowColors;
+			shadowMesh.bounds = new Bounds(Vector3.zero, new Vector3(2*length, 2*length, 0));
 		}
 
 		float prevTransparency = -1;
 		/// <summary>
-		/// Only colours and uvs change per frame. It relies on length, part1 and part2 from
+		/// Only colours and uvs change per frame. It relies on length, fadeInEnd and fadeOutStart from
 		/// InitUnity, so InitUnity must run first.
 		/// </summary>
 		void UpdateUnity()
 		{
 			var mesh = tunnelMeshFilter.mesh;
-			var mesh2 = tunnelShadowMeshFilter.mesh;
+			var shadowMesh = tunnelShadowMeshFilter.mesh;
 
 			for(int i = 0; i < 8; ++i)
 				colors[i] = (Color32)(Color.MultiplyAlpha(transparency) * colorMultipliers[i]);
 
 			for(int i = 0; i < 8; ++i)
-				colors2[i] = (Color32)(Color.MultiplyAlpha(transparency).MultiplyAlpha(0.4f) * colorMultipliers[i]);
+				shadowColors[i] = (Color32)(Color.MultiplyAlpha(transparency).MultiplyAlpha(0.4f) * colorMultipliers[i]);
 
 			mesh.colors32 = colors;
-			mesh2.colors32 = colors2;
+			shadowMesh.colors32 = shadowColors;
 
 			uvs[0] = new Vector2(0, uvOffset);
 			uvs[1] = new Vector2(1, uvOffset);
 			float ulen = length/230 + uvOffset;
-			float u0 = length/230*part1 + uvOffset;
-			float u1 = length/230*part2 + uvOffset;
+			float u0 = length/230*fadeInEnd + uvOffset;
+			float u1 = length/230*fadeOutStart + uvOffset;
 			uvs[2] = new Vector2(0, u0);
 			uvs[3] = new Vector2(1, u0);
 			uvs[4] = new Vector2(0, u1);
@@ -222,7 +221,7 @@ namespace Ice
 			uvs[7] = new Vector2(1, ulen);
 
 			mesh.uv = uvs;
-			mesh2.uv = uvs;
+			shadowMesh.uv = uvs;
 		}
 
 		public void Draw()

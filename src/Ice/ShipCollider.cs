@@ -26,7 +26,7 @@ namespace Ice
         public void UpdateThreaded(float dt)
         {
             closestElapsed += dt;
-            if (closestElapsed > 1 * 2)
+            if (closestElapsed > 2)
             {
                 // Restarting at a random value in [-0.5, 0] spaces searches 2 to 2.5 s apart and
                 // staggers them between ships.
@@ -45,7 +45,7 @@ namespace Ice
         private void UpdateCollisions(float dt)
         {
             int cnt;
-            FastList<Ship>[] sectors = IceCore.Game.Sectors.GetSectorsAround((Vector2)ship.Position, 1, out cnt, sectorArray);
+            FastList<Ship>[] sectors = IceCore.Game.Sectors.GetSectorsAround(ship.Position, 1, out cnt, sectorArray);
 
             for (int i = 0; i < cnt; i++)
             {

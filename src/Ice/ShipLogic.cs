@@ -43,11 +43,11 @@ namespace Ice {
                     ship.TargetPosition = null;
                 }
                 else {
-                    Vector2 dif2 = dif;
-                    dif2.Normalize();
+                    Vector2 direction = dif;
+                    direction.Normalize();
                     // Movement goes into NextPosition, not Position.
-                    ship.NextPosition += dif2 * dt * ship.Team.SpeedEvaluated;
-                    ship.TargetRotation = dif2.AnglePrecomputed();
+                    ship.NextPosition += direction * dt * ship.Team.SpeedEvaluated;
+                    ship.TargetRotation = direction.AnglePrecomputed();
                 }
             }
 
@@ -126,8 +126,7 @@ namespace Ice {
 
         /// <summary>
         /// Returns the team's move targets sorted by squared distance, nearest first. An empty list
-        /// gives an empty array. The flag actually means a swap happened, and the passes repeat
-        /// until one pass makes no swap.
+        /// gives an empty array. The passes repeat until one pass makes no swap.
         /// </summary>
         private KeyValuePair<float, MoveTarget>[] OrderMoveTargets() {
             KeyValuePair<float, MoveTarget>[] closestMoveTargets = new KeyValuePair<float, MoveTarget>[ship.Team.MoveTargets.Count];
@@ -136,18 +135,18 @@ namespace Ice {
                 closestMoveTargets[i] = new KeyValuePair<float, MoveTarget>((ship.Position - moveTarget.Position).sqrMagnitude, moveTarget);
             }
 
-            bool sorted;
+            bool swapped;
             do {
-                sorted = false;
+                swapped = false;
                 for (int i = 1; i < closestMoveTargets.Length; i++) {
                     if (closestMoveTargets[i - 1].Key > closestMoveTargets[i].Key) {
-                        sorted = true;
+                        swapped = true;
                         KeyValuePair<float, MoveTarget> temp = closestMoveTargets[i];
                         closestMoveTargets[i] = closestMoveTargets[i - 1];
                         closestMoveTargets[i - 1] = temp;
                     }
                 }
-            } while (sorted);
+            } while (swapped);
 
             return closestMoveTargets;
         }
@@ -161,27 +160,27 @@ namespace Ice {
             if (ship.Team.MoveTargets.Count > 0) {
                 KeyValuePair<float, MoveTarget>[] closestMoveTargets = OrderMoveTargets();
                 for (int it = 0; it < closestMoveTargets.Length; it++) {
-                    MoveTarget res = closestMoveTargets[it].Value;
-                    if (!res.Alive || res.Remove) {
+                    MoveTarget moveTarget = closestMoveTargets[it].Value;
+                    if (!moveTarget.Alive || moveTarget.Remove) {
                         continue;
                     }
-                    if ((res.CountLeft > 0) || (res.CountLeft == 0 && res == ship.MoveTarget)) {
-                        ship.MoveTarget = res;
-                        ship.TargetPosition = res.Position;
+                    if ((moveTarget.CountLeft > 0) || (moveTarget.CountLeft == 0 && moveTarget == ship.MoveTarget)) {
+                        ship.MoveTarget = moveTarget;
+                        ship.TargetPosition = moveTarget.Position;
                         return;
                     }
                     float distance = closestMoveTargets[it].Key;
                     int fighting = 0;
-                    for (int i = 0; i < res.Subscribers.End; i++) {
-                        MoveTargetSubscriber sub = res.Subscribers[i];
+                    for (int i = 0; i < moveTarget.Subscribers.End; i++) {
+                        MoveTargetSubscriber sub = moveTarget.Subscribers[i];
                         if (sub.Distance < distance && sub.Ship != ship) {
                             fighting++;
                         }
                     }
 
-                    if (fighting < res.CountMax) {
-                        ship.MoveTarget = res;
-                        ship.TargetPosition = res.Position;
+                    if (fighting < moveTarget.CountMax) {
+                        ship.MoveTarget = moveTarget;
+                        ship.TargetPosition = moveTarget.Position;
                         return;
                     }
                 }

@@ -133,14 +133,14 @@ namespace Ice {
             }
 
             // Unit direction to the enemy. The perpendicular of 4 units gives an 8-unit-wide beam.
-            Vector2 prac = new Vector2(dif.x / d, dif.y / d);
-            Vector2 perp = new Vector2(-prac.y, prac.x) * 4;
+            Vector2 direction = new Vector2(dif.x / d, dif.y / d);
+            Vector2 perp = new Vector2(-direction.y, direction.x) * 4;
 
             if (this.Ship.EnemyTarget.Type == EntityType.Ship) {
                 // Against ships the beam stops 50 units short, so none is left within 50 units.
                 // Against stations it runs the full length.
                 d = Math.Max(d - 50, 0);
-                dif = prac = prac * d;
+                dif = direction = direction * d;
             }
 
             this.vertices[0] = perp;

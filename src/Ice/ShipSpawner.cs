@@ -54,13 +54,13 @@ namespace Ice {
 
         private void SpawnShip() {
             Vector2 pos = Vector2.zero;
-            Vector2 rotPos = Vector2.zero;
+            Vector2 direction = Vector2.zero;
             bool done = false;
             // Runs exactly once, since done is set unconditionally.
             while (!done) {
                 Vector2 rot = IceCore.Random.NextVector2();
 
-                rotPos = rot;
+                direction = rot;
                 // The ship appears 140 times the random vector away from the station centre and
                 // faces along that vector.
                 float scale = 140;
@@ -76,7 +76,7 @@ namespace Ice {
 
             ship.Team = this.station.Team;
             ship.Position = pos;
-            ship.TargetRotation = rotPos.AnglePrecomputed();
+            ship.TargetRotation = direction.AnglePrecomputed();
             ship.MotherStation = this.station;
             // Pooled ships are reused, so both initialisers run after Team, position and station
             // are set.

@@ -13,7 +13,7 @@ namespace Ice {
         public float Size;
         public FastList<Tunnel> Tunnels;
         public float Health, MaxHealth = 1000;
-        public bool CorretlySpawned;
+        public bool CorrectlySpawned;
         public Ship ClosestEnemy;
         public float ClosestEnemyDistanceSquared;
         public int EnemiesAround;

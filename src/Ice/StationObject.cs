@@ -104,11 +104,11 @@ namespace Ice
         void UpdateHealthCircle() {
             float healthCircleOpacity = Station.ConnectedWithPlayer ? 1f : 0.2f;
             healthCircleOpacity *= healthCircleVisibilityCurvePrecomp.Evaluate(Ice.IceCore.Game.MyCamera.Zoom);
-            var temp = Station.Team.Color;
-            temp.a = healthCircleOpacity;
+            var circleColor = Station.Team.Color;
+            circleColor.a = healthCircleOpacity;
             float fraction = Station.Health / Station.MaxHealth;
             var cutoff = 1f - fraction;//meshRenderer is wrong way up so 1 - is needed to fill the correct way
-            materialPropertyBlock.SetColor(colorPropertyId, temp);
+            materialPropertyBlock.SetColor(colorPropertyId, circleColor);
             materialPropertyBlock.SetFloat(cutoffPropertyId, cutoff);
             HealthCircleMeshRenderer.SetPropertyBlock(materialPropertyBlock);
         }
@@ -144,8 +144,7 @@ namespace Ice
             
             if (Mathf.Abs(hp - prevHealth) > 0.5f) {
                 prevHealth = hp;
-                var text = hp.ToString("0");
-                HealthText.text = text;
+                HealthText.text = hp.ToString("0");
             }
 
             var textScale = 50 * scaleFluctuation;

@@ -80,9 +80,9 @@ namespace Ice {
 
         public void LoadSaveLate(TeamSave save, GameSaveProvider provider) {
             this.Controller = provider.TeamControllers[save.ControllerID];
-            foreach (var ms in save.MoveTargets) {
+            foreach (var moveTargetSave in save.MoveTargets) {
                 var mt = new MoveTarget() { Team = this };
-                mt.LoadSaveLate(ms, provider);
+                mt.LoadSaveLate(moveTargetSave, provider);
                 MoveTargets.Add(mt);
             }
         }
@@ -173,11 +173,10 @@ namespace Ice {
         }
 
         public float GetNextUpgradePercentage() {
-            float a = TotalUpgrades > 0 ? (int)Balance.UpgradeLimits.Evaluate(TotalUpgrades - 1) : 0;
-            float b = (int)Balance.UpgradeLimits.Evaluate(TotalUpgrades);
-            var p = Points - a;
+            float previousLimit = TotalUpgrades > 0 ? (int)Balance.UpgradeLimits.Evaluate(TotalUpgrades - 1) : 0;
+            float nextLimit = (int)Balance.UpgradeLimits.Evaluate(TotalUpgrades);
 
-            return (p) / (b - a);
+            return (Points - previousLimit) / (nextLimit - previousLimit);
         }
     }
  

@@ -118,16 +118,16 @@ namespace Ice
             }
 
             var orderedStations = attackTargets.OrderBy(this.RateStationForAttack);
-            var station2 = orderedStations.FirstOrDefault();
-            if (station2 != null)
+            var attackTarget = orderedStations.FirstOrDefault();
+            if (attackTarget != null)
             {
                 var attackPlan = new AIPlan
                                      {
                                          Priority = 1,
-                                         Target = station2.Position,
+                                         Target = attackTarget.Position,
                                          Time = 6f,
                                          Type = AIPlanType.Attack,
-                                         Station = station2
+                                         Station = attackTarget
                                      };
 
                 this.SubmitPlan(attackPlan);
@@ -137,11 +137,11 @@ namespace Ice
         private float RateStationForAttack(Station station)
         {
             float health = station.Health / station.MaxHealth;
-            float extraValueForNoTeam = station.Team.Neutral ? 0 : 5 + station.Team.StationList.Count;
+            float extraValueForOwnedStation = station.Team.Neutral ? 0 : 5 + station.Team.StationList.Count;
             float dist =
                 (this.Team.AverageShipPosition - station.Position).magnitude / (IceCore.Game.WorldRadius * 2) * 2;
 
-            float sum = health + extraValueForNoTeam + dist;
+            float sum = health + extraValueForOwnedStation + dist;
             if (IceCore.Game.DifficultyMode <= DifficultyMode.Beginner)
             {
                 if (station.Team.PlayerControlled && IceCore.Game.PlayerTeam.StationList.Count <= 3)

@@ -265,23 +265,23 @@ namespace Ice
             for (int i = 0; i < list.Count; i++)
             {
                 AIPlanAdvanced p = list[i];
-                foreach (AIPlanAdvanced b in this.plans)
+                foreach (AIPlanAdvanced oldPlan in this.plans)
                 {
-                    if ((p.Target - b.Target).sqrMagnitude < 40000)
+                    if ((p.Target - oldPlan.Target).sqrMagnitude < 40000)
                     {
-                        list[i] = b;
-                        b.MoveTarget.Time = 0;
-                        b.MoveTarget.Alive = true;
-                        b.MoveTarget.Remove = false;
+                        list[i] = oldPlan;
+                        oldPlan.MoveTarget.Time = 0;
+                        oldPlan.MoveTarget.Alive = true;
+                        oldPlan.MoveTarget.Remove = false;
                     }
                 }
             }
 
-            foreach (AIPlanAdvanced p2 in this.plans)
+            foreach (AIPlanAdvanced oldPlan in this.plans)
             {
-                if (!list.Contains(p2))
+                if (!list.Contains(oldPlan))
                 {
-                    p2.MoveTarget.Remove = true;
+                    oldPlan.MoveTarget.Remove = true;
                 }
             }
 
@@ -308,8 +308,8 @@ namespace Ice
         private float RateStationForAttack(Station station)
         {
             float health = station.Health / station.MaxHealth;
-            float extraValueForNoTeam = station.Team.Neutral ? 0 : IceCore.Game.Stations.Count - station.Team.StationList.Count;
-            float sum = health + extraValueForNoTeam;
+            float extraValueForOwnedStation = station.Team.Neutral ? 0 : IceCore.Game.Stations.Count - station.Team.StationList.Count;
+            float sum = health + extraValueForOwnedStation;
 
             if (station.ClosestEnemy == null || station.ClosestEnemy.Team != this.Team)
             {

@@ -157,8 +157,8 @@ public class AdHandler : MonoBehaviour
 
     private void IncreaseAdCount(string property)
     {
-        int num = PlayerPrefs.GetInt(property, 0);
-        PlayerPrefs.SetInt(property, num + 1);
+        int count = PlayerPrefs.GetInt(property, 0);
+        PlayerPrefs.SetInt(property, count + 1);
         PlayerPrefs.Save();
     }
 

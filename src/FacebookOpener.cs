@@ -10,10 +10,10 @@ public class FacebookOpener : MonoBehaviour {
 	}
 	
 	public void OpenFacebookPage () {
-		StartCoroutine(CouroutineOpenFacebookPage());
+		StartCoroutine(CoroutineOpenFacebookPage());
 	}
 
-	IEnumerator CouroutineOpenFacebookPage () {
+	IEnumerator CoroutineOpenFacebookPage () {
 		leftApp = false;
 
 		Application.OpenURL("fb://page/000000000000000");

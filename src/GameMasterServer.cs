@@ -99,15 +99,15 @@ public class GameMasterServer : MonoBehaviour {
 		int random = UnityEngine.Random.Range(1, 10000000);
 		var downloadString = masterServerUrl + "?nocache=" + random;
 
-		WWW masterserwerWWW = new WWW(downloadString);
+		WWW masterServerWWW = new WWW(downloadString);
 
 		Debug.Log("Downloading Master Server");
 
-		while (!masterserwerWWW.isDone)  {
+		while (!masterServerWWW.isDone)  {
 			yield return new WaitForSeconds(0.5f);
 		}
 
-		string xmlContent = masterserwerWWW.text;
+		string xmlContent = masterServerWWW.text;
 		Debug.LogFormat("Master Server Received: {0}", xmlContent);
 
 		// Parsing runs off the main thread; it only stores root and sets the volatile flag.
@@ -117,8 +117,8 @@ public class GameMasterServer : MonoBehaviour {
 				this.root = (MasterServerRoot)masterserverSerializer.Deserialize(XmlReader.Create(new StringReader(xmlContent)));
 				masterServerDeserialized = true;
 				Debug.Log("Master Server Deserialized");
-			} catch (Exception e3) {
-				Debug.LogException(e3);
+			} catch (Exception ex) {
+				Debug.LogException(ex);
 			}
 	    });
 	}
@@ -141,8 +141,8 @@ public class GameMasterServer : MonoBehaviour {
 			PlayerPrefs.Save();
 
 			downloaded = true;
-		} catch (Exception e3) {
-			Debug.LogException(e3);
+		} catch (Exception ex) {
+			Debug.LogException(ex);
 		}
 	}
 

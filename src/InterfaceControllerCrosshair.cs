@@ -59,7 +59,7 @@ class InterfaceControllerCrosshair : ScreenElement
             item.image.color = rgba;
             item.baseTransparency = transparency;
 
-            SetContentSizeFitter(item.image, SizeMeasurment.Vertical);
+            SetAspectRatioFitter(item.image, SizeMeasurment.Vertical);
 
             listOfAll.Add(item);
         }
@@ -86,7 +86,7 @@ class InterfaceControllerCrosshair : ScreenElement
             item.baseTransparency = transparency;
 
 
-            SetContentSizeFitter(item.image, SizeMeasurment.Vertical);
+            SetAspectRatioFitter(item.image, SizeMeasurment.Vertical);
 
             listOfAll.Add(item);
         }
@@ -94,7 +94,7 @@ class InterfaceControllerCrosshair : ScreenElement
         base.Initialize();
     }
 
-    private void SetContentSizeFitter(MonoBehaviour obj, SizeMeasurment measurment)
+    private void SetAspectRatioFitter(MonoBehaviour obj, SizeMeasurment measurment)
     {
         var aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
         var sprite = obj.GetComponent<Image>().sprite;

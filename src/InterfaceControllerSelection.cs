@@ -47,15 +47,15 @@ public class InterfaceControllerSelection : ScreenElement
         rightMarkerShadow.rectTransform.sizeDelta = new Vector2(Size, Size);
         rightMarkerShadow.rectTransform.pivot = new Vector2(0, 0.5f);
 
-        SetContentSizeFitter(leftMarker);
-        SetContentSizeFitter(leftMarkerShadow);
-        SetContentSizeFitter(rightMarker);
-        SetContentSizeFitter(rightMarkerShadow);
+        SetAspectRatioFitter(leftMarker);
+        SetAspectRatioFitter(leftMarkerShadow);
+        SetAspectRatioFitter(rightMarker);
+        SetAspectRatioFitter(rightMarkerShadow);
 
         base.Initialize();
     }
 
-    private void SetContentSizeFitter(MonoBehaviour obj)
+    private void SetAspectRatioFitter(MonoBehaviour obj)
     {
         var aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
         var sprite = obj.GetComponent<Image>().sprite;

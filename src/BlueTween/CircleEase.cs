@@ -9,7 +9,7 @@ namespace BlueTween
     {
         protected override float EaseInCore(float normalizedTime)
         {
-            normalizedTime = (float)Math.Max(0, Math.Min(1, normalizedTime));
+            normalizedTime = Math.Max(0, Math.Min(1, normalizedTime));
             return 1 - (float)Math.Sqrt(1 - normalizedTime * normalizedTime);
         }
     }

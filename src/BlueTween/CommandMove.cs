@@ -32,14 +32,14 @@ namespace BlueTween
         public void Update(TimeSpan dt)
         {
             elapsedTime += dt;
-            var totalMilliseconds = elapsedTime.TotalMilliseconds / durationTime.TotalMilliseconds;
+            var progress = elapsedTime.TotalMilliseconds / durationTime.TotalMilliseconds;
 
-            if (totalMilliseconds < 0)
-                totalMilliseconds = 0;
-            if (totalMilliseconds > 1)
-                totalMilliseconds = 1;
+            if (progress < 0)
+                progress = 0;
+            if (progress > 1)
+                progress = 1;
 
-            var easeFactor = (float)easingFunction.Ease((float)totalMilliseconds);
+            var easeFactor = easingFunction.Ease((float)progress);
             var currentValue = startValue + easeFactor * differenceValue;
             handler(currentValue);
 

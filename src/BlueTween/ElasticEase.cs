@@ -23,7 +23,7 @@ namespace BlueTween
         protected override float EaseInCore(float normalizedTime)
         {
             var oscillations = (float)Math.Max(0, (double)Oscillations);
-            var springiness = (float)Math.Max(0, (double)Springiness);
+            var springiness = Math.Max(0, Springiness);
 
             float expo;
             if (IsZero(springiness))

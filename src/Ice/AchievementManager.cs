@@ -7,7 +7,7 @@ namespace Ice
 	using Trollpants.CloudOnce;
 
 	/// <summary>
-	/// Keeps every achievement in one list. Intitialize must run before Update has anything to
+	/// Keeps every achievement in one list. Initialize must run before Update has anything to
 	/// walk, and calling it twice adds each achievement a second time.
 	/// </summary>
 	public class AchievementManager 
@@ -24,7 +24,7 @@ namespace Ice
 		/// <summary>
 		/// The list is built first so that the loop below has entries to initialize.
 		/// </summary>
-		public void Intitialize()
+		public void Initialize()
 		{
 			InitializeAchievements();
 
@@ -365,10 +365,10 @@ namespace Ice
 
 					if (current > progress)
 					{
-						float progressSaved = ((float)el.Data.Progress / (float)goal) * 100f;
-						float progress2 = ((float)current / (float)goal) * 100f;
+						float savedPercent = ((float)el.Data.Progress / (float)goal) * 100f;
+						float currentPercent = ((float)current / (float)goal) * 100f;
 
-						if (IncrementAchievement(el, progress2 - progressSaved) || SetAchievementProgress(el, (float)current / (float)goal * 100f))
+						if (IncrementAchievement(el, currentPercent - savedPercent) || SetAchievementProgress(el, (float)current / (float)goal * 100f))
 						{
 							el.Data.Progress = current;
 							if (current >= goal)
@@ -392,10 +392,10 @@ namespace Ice
 
 					if (current > progress)
 					{
-						float progressSaved = ((float)el.Data.Progress / (float)goal) * 100f;
-						float progress2 = ((float)current / (float)goal) * 100f;
+						float savedPercent = ((float)el.Data.Progress / (float)goal) * 100f;
+						float currentPercent = ((float)current / (float)goal) * 100f;
 
-						if (IncrementAchievement(el, progress2 - progressSaved) || SetAchievementProgress(el, (float)current / (float)goal * 100f))
+						if (IncrementAchievement(el, currentPercent - savedPercent) || SetAchievementProgress(el, (float)current / (float)goal * 100f))
 						{
 							el.Data.Progress = current;
 							if (current >= goal)

@@ -23,7 +23,7 @@ namespace Ice
         private InterfaceControllerSelection controllerMarker;
 
         public event Action Clicked;
-        public event Action<System.Int32> SideClicked;
+        public event Action<int> SideClicked;
 
         public UnityEngine.Vector2 Position
         {
@@ -33,8 +33,7 @@ namespace Ice
             }
             set
             {
-                var y = value.y;
-                value.y = IceCore.Resolution.Size.y - y;
+                value.y = IceCore.Resolution.Size.y - value.y;
                
                 _position = value;
             }
@@ -154,9 +153,9 @@ namespace Ice
                 unityTextItemShadow.text = text;
             }
 
-            var f = UnityEngine.Mathf.Lerp(1f, 1.2f, clickFluctuation);
-            unityTextItem.rectTransform.localScale = new UnityEngine.Vector3(f, f, 1);
-            unityTextItemShadow.rectTransform.localScale = new UnityEngine.Vector3(f, f, 1);
+            var scale = UnityEngine.Mathf.Lerp(1f, 1.2f, clickFluctuation);
+            unityTextItem.rectTransform.localScale = new UnityEngine.Vector3(scale, scale, 1);
+            unityTextItemShadow.rectTransform.localScale = new UnityEngine.Vector3(scale, scale, 1);
 
             var col = UnityEngine.Color.Lerp(Color, ColorHighlighted, clickFluctuation);
             col.a = transparency; unityTextItem.color = col; col.a = col.a * 0.4f;
@@ -166,7 +165,7 @@ namespace Ice
             unityTextItemShadow.rectTransform.position = Position - GetShadowOffset();
 			controllerMarker.Position = Position;
 			controllerMarker.Color = Color;
-			controllerMarker.Scale = f;
+			controllerMarker.Scale = scale;
 			controllerMarker.Transparency = transparency;
 			controllerMarker.Visible = highlightMarker;
 			controllerMarker.Width = unityTextItem.rectTransform.rect.width;
@@ -176,9 +175,9 @@ namespace Ice
         {
             var scale = UnityEngine.Mathf.Lerp(1f, 1.2f, clickFluctuation);
             var size = unityTextItem.rectTransform.rect.size;
-            var h = size.y * scale / 100;
+            var depth = size.y * scale / 100;
 
-            return new UnityEngine.Vector2(0, 6) * IceCore.Resolution.Scale * h;
+            return new UnityEngine.Vector2(0, 6) * IceCore.Resolution.Scale * depth;
         }
 
         private void PlayButtonSound()
@@ -200,9 +199,9 @@ namespace Ice
 
         private BoundingBox GetBoundingBox()
         {
-            var k = MyCanvas.instance.unityCanvas.scaleFactor;
-            var min = Position - unityTextItem.rectTransform.rect.size / 2 * k;
-            var max = Position + unityTextItem.rectTransform.rect.size / 2 * k;
+            var scaleFactor = MyCanvas.instance.unityCanvas.scaleFactor;
+            var min = Position - unityTextItem.rectTransform.rect.size / 2 * scaleFactor;
+            var max = Position + unityTextItem.rectTransform.rect.size / 2 * scaleFactor;
             return new BoundingBox(min, max);
         }
 

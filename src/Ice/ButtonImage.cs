@@ -82,8 +82,8 @@ namespace Ice
 			this.unityImageItem.sprite = this.Texture;
 			this.unityImageItemShadow.sprite = this.Texture;
 			
-			this.SetContentSizeFitter(this.unityImageItem);
-			this.SetContentSizeFitter(this.unityImageItemShadow);
+			this.SetAspectRatioFitter(this.unityImageItem);
+			this.SetAspectRatioFitter(this.unityImageItemShadow);
 		}
 		
 		public override void Update(float dt)
@@ -148,8 +148,8 @@ namespace Ice
 		private Vector2 GetShadowOffset()
 		{
 			float scale = Mathf.Lerp(1, 1.2f, this.clickFluctuation);
-			Vector2 scaledSize = this.unityImageItem.rectTransform.rect.size;
-			float depth = scaledSize.y * (scale) / 100.0f;
+			Vector2 size = this.unityImageItem.rectTransform.rect.size;
+			float depth = size.y * (scale) / 100.0f;
 			return new Vector2(0, 6) * IceCore.Resolution.Scale * depth;
 		}
 		
@@ -195,10 +195,7 @@ namespace Ice
 			if (this.unityImageItem == null || this.unityImageItem.rectTransform == null)
 			   return new Vector2(50, 50);
 			
-			Vector2 size;
-			size = this.unityImageItem.rectTransform.rect.size;
-			
-			return size;
+			return this.unityImageItem.rectTransform.rect.size;
 		}
 		
 		#region ButtonImage "Unity"
@@ -224,12 +221,12 @@ namespace Ice
 			this.unityImageItemShadow.rectTransform.sizeDelta = new Vector2(this.Size, this.Size);
 		}
 		
-		private void SetContentSizeFitter(MonoBehaviour obj)
+		private void SetAspectRatioFitter(MonoBehaviour obj)
 		{			
 			AspectRatioFitter aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
 			
-			Sprite image = obj.GetComponent<Image>().sprite;			
-			Vector3 size = image.bounds.size;
+			Sprite sprite = obj.GetComponent<Image>().sprite;			
+			Vector3 size = sprite.bounds.size;
 			float ratio = size.x/size.y;
 			
 			aspectRatioFitter.aspectRatio = ratio;

@@ -102,7 +102,7 @@ namespace Ice
 		
 		public float Offset;
 		
-		#region ButtonImage "Game"
+		#region ButtonSelectColor "Game"
 		
 		private Sprite texture;
 		
@@ -157,8 +157,8 @@ namespace Ice
 			this.unityImageItem.sprite = this.texture;
 			this.unityImageItemShadow.sprite = this.texture;
 			
-			this.SetContentSizeFitter(this.unityImageItem);
-			this.SetContentSizeFitter(this.unityImageItemShadow);
+			this.SetAspectRatioFitter(this.unityImageItem);
+			this.SetAspectRatioFitter(this.unityImageItemShadow);
 		}
 		
 		public override void Update(float dt)
@@ -226,8 +226,8 @@ namespace Ice
 		private Vector2 GetShadowOffset()
 		{
 			float scale = Mathf.Lerp(1, 1.2f, this.clickFluctuation);
-			Vector2 scaledSize = this.unityImageItem.rectTransform.rect.size;
-			float depth = scaledSize.y * (scale) / 100.0f;
+			Vector2 size = this.unityImageItem.rectTransform.rect.size;
+			float depth = size.y * (scale) / 100.0f;
 			return new Vector2(0, 6) * IceCore.Resolution.Scale * depth;
 		}
 		
@@ -244,7 +244,7 @@ namespace Ice
 		
 		#endregion
 		
-		#region ButtonImage "Draw"
+		#region ButtonSelectColor "Draw"
 		
 		public override void Draw()
 		{
@@ -288,14 +288,14 @@ namespace Ice
 			this.unityImageItemShadow.rectTransform.sizeDelta = new Vector2(this.Size, this.Size);
 		}
 		
-		private void SetContentSizeFitter(MonoBehaviour obj)
+		private void SetAspectRatioFitter(MonoBehaviour obj)
 		{			
 			AspectRatioFitter aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
 			
 			SizeMeasurment sizeMeasurment = SizeMeasurment.Horizontal;
 			
-			Sprite image = obj.GetComponent<Image>().sprite;			
-			Vector3 size = image.bounds.size;
+			Sprite sprite = obj.GetComponent<Image>().sprite;			
+			Vector3 size = sprite.bounds.size;
 			float ratio = size.x/size.y;
 			
 			aspectRatioFitter.aspectRatio = ratio;

@@ -72,8 +72,8 @@ namespace Ice
 			this.unityImageItem.sprite = this.texture;
 			this.unityImageItemShadow.sprite = this.texture;
 			
-			this.SetContentSizeFitter(this.unityImageItem);
-			this.SetContentSizeFitter(this.unityImageItemShadow);
+			this.SetAspectRatioFitter(this.unityImageItem);
+			this.SetAspectRatioFitter(this.unityImageItemShadow);
 		}
 
 		public override void Update(float dt)
@@ -226,10 +226,7 @@ namespace Ice
 
 		public Vector2 GetScaledSize()
 		{
-			Vector2 size;
-			size = this.unityImageItem.rectTransform.rect.size;
-			
-			return size;
+			return this.unityImageItem.rectTransform.rect.size;
 		}
 		
 		#region ButtonUpgradeSkill "Unity"
@@ -267,18 +264,18 @@ namespace Ice
 			this.controllerLabel.sprite = SpriteImageProvider.instance.Arrow;
 			this.controllerLabelShadow.sprite = SpriteImageProvider.instance.Arrow;
 			
-			this.SetContentSizeFitter(this.controllerLabel, SizeMeasurment.Vertical);
-			this.SetContentSizeFitter(this.controllerLabelShadow, SizeMeasurment.Vertical);
+			this.SetAspectRatioFitter(this.controllerLabel, SizeMeasurment.Vertical);
+			this.SetAspectRatioFitter(this.controllerLabelShadow, SizeMeasurment.Vertical);
 		}
 		
-		private void SetContentSizeFitter(MonoBehaviour obj, SizeMeasurment measurment = SizeMeasurment.Horizontal)
+		private void SetAspectRatioFitter(MonoBehaviour obj, SizeMeasurment measurment = SizeMeasurment.Horizontal)
 		{			
 			AspectRatioFitter aspectRatioFitter = obj.GetComponent<AspectRatioFitter>();
 			
 			SizeMeasurment sizeMeasurment = measurment;
 			
-			Sprite image = obj.GetComponent<Image>().sprite;			
-			Vector3 size = image.bounds.size;
+			Sprite sprite = obj.GetComponent<Image>().sprite;			
+			Vector3 size = sprite.bounds.size;
 			float ratio = size.x/size.y;
 			
 			aspectRatioFitter.aspectRatio = ratio;

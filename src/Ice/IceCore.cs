@@ -64,7 +64,7 @@ public static class IceCore
 		Stripes.Initialize();
 		ControllerInput.Initialize();
 		ScreenManager.Initialize();
-		AchievementManager.Intitialize();
+		AchievementManager.Initialize();
 	}
 
     #endregion

@@ -15,7 +15,7 @@ public class GameGenerator {
 	/// so a failed attempt never leaves a half-built map. Order matters: DistributeTeams needs the
 	/// tunnels, and the tunnel passes need every station in place.
 	/// </summary>
-	public void Geneate() {
+	public void Generate() {
 
 		var functions = new List<Func<bool>>();
 		functions.Add(ClearAndInitialize);
@@ -335,8 +335,8 @@ public class GameGenerator {
 					found = true;
 
 					foreach (var station in game.Stations) {
-						var boundingSphere2 = new BoundingSphere(new Vector3(station.Position.x, station.Position.y, 0), 500);
-						if (boundingSphere2.Intersects(boundingSphere)) {
+						var stationSphere = new BoundingSphere(new Vector3(station.Position.x, station.Position.y, 0), 500);
+						if (stationSphere.Intersects(boundingSphere)) {
 							found = false;
 							break;
 						}

@@ -105,8 +105,8 @@ public static class IceCore
           SaveManager.Save();
         }
       }
-      catch(Exception e2) {
-        Debug.LogException(e2);
+      catch(Exception ex) {
+        Debug.LogException(ex);
       }
     }
 
@@ -173,16 +173,16 @@ public static class IceCore
 				Input.Update(dt);
 				ControllerInput.Update(dt);
             }
-            catch(Exception e3)
+            catch(Exception ex)
             {
-                Debug.LogException(e3);
+                Debug.LogException(ex);
             }
 			ScreenManager.Update(dt);
 
 			try {
             	AchievementManager.Update(dt);
-			} catch(Exception e3) {
-				Debug.LogException(e3);
+			} catch(Exception ex) {
+				Debug.LogException(ex);
 			}
         }
         catch(Exception e)
@@ -228,7 +228,7 @@ public static class IceCore
 
 			Game.InitializeUnityThread();
 
-			ThreadPool.QueueUserWorkItem(e => {
+			ThreadPool.QueueUserWorkItem(state => {
 				try
 				{
 					Game.Initialize();
@@ -241,9 +241,9 @@ public static class IceCore
 
 					callback(true);
 				}
-				catch (Exception e3)
+				catch (Exception ex)
 				{
-					Debug.LogException(e3);
+					Debug.LogException(ex);
 					Game = null;
 					callback(false);
 				}

@@ -203,7 +203,7 @@ namespace Ice
 			for (int i = 0; i < threads.Count; i++) {
 				var worker = threads[i];
 				worker.Alive = false;
-				worker.ResetEventA.Set();
+				worker.WorkStartEvent.Set();
 			}
 			threads.Clear();
 		}
@@ -222,17 +222,13 @@ namespace Ice
 			WorldBoundingSphere = new BoundingSphere(Vector3.zero, WorldRadius);
 
 			GameGenerator generator = new GameGenerator();
-			generator.Geneate();
+			generator.Generate();
 		}
 
 		public void SaveGameToRecent()
 		{
 			if (!Initialized)
 				return;
-
-			var xmlSettings = new System.Xml.XmlWriterSettings();
-			xmlSettings.Indent = true;
-			xmlSettings.OmitXmlDeclaration = true;
 
 			GameSave save = MakeGameSave();
 			IceCore.SaveManager.SaveRecentGame(save);
@@ -527,12 +523,12 @@ namespace Ice
 				for (int i = 0; i < threads.Count; i++) {
 					var worker = threads [i];
 					worker.Dt = dt;
-					worker.ResetEventA.Set();
+					worker.WorkStartEvent.Set();
 				}
 				for (int i = 0; i < threads.Count; i++) {
 					var worker = threads [i];
-					worker.ResetEventB.WaitOne();
-					worker.ResetEventB.Reset();
+					worker.WorkDoneEvent.WaitOne();
+					worker.WorkDoneEvent.Reset();
 				}
 			}
 		}
@@ -703,16 +699,16 @@ namespace Ice
 			public int Part;
 			public int TotalParts;
 			public float Dt;
-			public ManualResetEvent ResetEventA = new ManualResetEvent(false);
-			public ManualResetEvent ResetEventB = new ManualResetEvent(false);
+			public ManualResetEvent WorkStartEvent = new ManualResetEvent(false);
+			public ManualResetEvent WorkDoneEvent = new ManualResetEvent(false);
 			public bool Alive = true;
 
 			public void Run()
 			{
 				while (Alive) {
 					try {
-						ResetEventA.WaitOne();
-						ResetEventA.Reset();
+						WorkStartEvent.WaitOne();
+						WorkStartEvent.Reset();
 						if (!Alive)
 							break;
 
@@ -728,7 +724,7 @@ namespace Ice
 					} catch (Exception ex) {
 						Debug.LogException(ex);
 					} finally {
-						ResetEventB.Set();
+						WorkDoneEvent.Set();
 					}
 				}
 			}

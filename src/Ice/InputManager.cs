@@ -49,7 +49,7 @@ namespace Ice
         private bool mouseRightWasPressed;
         private int prevMouseWheel;
         private Vector2 lastMousePosition;
-        private float lastPinchComplete = 999;
+        private float timeSinceLastPinch = 999;
         private Vector2?[] oldTouchPositions = new Vector2?[2];
         private bool mouseWasReleased = true;
 
@@ -81,18 +81,18 @@ namespace Ice
                 TouchLocations.Add(t[i]);
             }
 
-            lastPinchComplete += dt;
+            timeSinceLastPinch += dt;
             while (touchPanelState.IsGestureAvailable)
             {
                 GestureSample g = touchPanelState.ReadGesture();
                 Gestures.Add(g);
                 if (g.GestureType == GestureType.PinchComplete || g.GestureType == GestureType.Pinch)
                 {
-                    lastPinchComplete = 0;
+                    timeSinceLastPinch = 0;
                 }
             }
 
-            if (lastPinchComplete < 0.5f)
+            if (timeSinceLastPinch < 0.5f)
             {
                 for (int i = Gestures.Count - 1; i >= 0; i--)
                 {
@@ -300,8 +300,7 @@ namespace Ice
             {
                 screenMoved = true;
                 mouseWasReleased = true;
-                var l = new TouchLocation(0, TouchLocationState.Released, this.MousePosition);
-                TouchLocations.Add(l);
+                TouchLocations.Add(new TouchLocation(0, TouchLocationState.Released, this.MousePosition));
             }
             else if(Input.GetMouseButton(0))
             {

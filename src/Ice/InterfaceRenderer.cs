@@ -248,8 +248,8 @@ namespace Ice
 
         private void InitTeamScoreInterface(float imageSize, float fontSize)
         {
-            var teamsExceptPlayer = IceCore.Game.Teams.Where(team => team.Neutral == false).ToList();
-            for (int i = 0; i < teamsExceptPlayer.Count; i++)
+            var nonNeutralTeams = IceCore.Game.Teams.Where(team => team.Neutral == false).ToList();
+            for (int i = 0; i < nonNeutralTeams.Count; i++)
             {
                 var label = new InterfaceTeamScore
                 {
@@ -427,7 +427,7 @@ namespace Ice
                 teamScoreLabels[i].Visible = false;
             }
 
-            var teamsExceptPlayer = IceCore.Game.Teams.Where(team => team.Neutral == false).ToList();
+            var nonNeutralTeams = IceCore.Game.Teams.Where(team => team.Neutral == false).ToList();
 
             float distance;
             if (IceCore.Resolution.TinyMode)
@@ -439,17 +439,17 @@ namespace Ice
                 distance = 80 * IceCore.Resolution.Scale;
             }
 
-            for (int i = 0; i < teamsExceptPlayer.Count; i++)
+            for (int i = 0; i < nonNeutralTeams.Count; i++)
             {
-                var team = teamsExceptPlayer[i];
+                var team = nonNeutralTeams[i];
                 float y;
                 if (IceCore.Resolution.TinyMode)
                 {
-                    y = IceCore.Resolution.Height * 0.55f + distance * i - (teamsExceptPlayer.Count - 1) / 2f * distance;
+                    y = IceCore.Resolution.Height * 0.55f + distance * i - (nonNeutralTeams.Count - 1) / 2f * distance;
                 }
                 else
                 {
-                    y = IceCore.Resolution.Height * 0.5f + distance * i - (teamsExceptPlayer.Count - 1) / 2f * distance;
+                    y = IceCore.Resolution.Height * 0.5f + distance * i - (nonNeutralTeams.Count - 1) / 2f * distance;
                 }
 
                 Vector2 squarePos = new Vector2(60 * IceCore.Resolution.Scale, y);

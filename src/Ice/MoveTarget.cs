@@ -66,7 +66,7 @@ namespace Ice
 
         public MoveTargetSave MakeSave()
         {
-            var save = new MoveTargetSave
+            return new MoveTargetSave
             {
                 ID = ID,
                 Position = Position,
@@ -75,7 +75,6 @@ namespace Ice
                 Alive = Alive,
                 TargetStationID = TargetStation != null ? TargetStation.ID : 0
             };
-            return save;
         }
 
         public void LoadSaveLate(MoveTargetSave save, GameSaveProvider provider)

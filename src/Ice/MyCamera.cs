@@ -38,13 +38,12 @@ namespace Ice
 
         public CameraSave MakeSave()
         {
-            var save = new CameraSave
+            return new CameraSave
             {
                 Position = this.Position,
                 Rotation = this.Rotation,
                 Zoom = this.Zoom,
             };
-            return save;
         }
 
         public void LoadSave(CameraSave save)
